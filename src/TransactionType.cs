@@ -1,0 +1,8 @@
+public enum TransactionType
+{
+	/// <summary>
+	/// Deposit is 0, so an unset TransactionType reads as Deposit.
+	/// </summary>
+	Deposit,
+	Withdraw,
+}
