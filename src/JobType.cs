@@ -4,6 +4,10 @@
 /// </summary>
 public enum JobType
 {
+	/// <summary>
+	/// Not a job: what Job.GetTypeFromLevelName answers for any other scene.
+	/// </summary>
+	None = -1,
 	Police = 1,
 	/// <summary>
 	/// Fire gets 2 implicitly from Police 1, which keeps one bit per job.

@@ -81,6 +81,8 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager> {
 		JobType job = Job.GetTypeFromLevelName( level );
 
 		UILoading loading = FindObjectOfType(typeof( UILoading )) as UILoading;
+		m_loadingTime = FindObjectOfType(typeof( UILoadingTime )) as UILoadingTime;
+		m_time = 0f;
 		if( loading )
 		{
 			// When the level maps to job type -1, the screen is set up from the previous level

@@ -1,0 +1,95 @@
+// The host's side of the engine stand-in: what Unity's player does around the scripts. Nothing in src/ calls it;
+// the player program and the tests do.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		public static RuntimePlatform platform;
+		public static string deviceModel;
+		public static string operatingSystem;
+		public static int screenWidth;
+		public static int screenHeight;
+
+		/// <summary>Where PlayerPrefs and the saves live: UNITY_PERSISTENT_DATA_PATH, by default a folder in the user's local data.</summary>
+		public static string persistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CityGame");
+
+		/// <summary>The game's data folder: UNITY_DATA_PATH, by default the persistent data folder.</summary>
+		public static string dataPath = Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? persistentDataPath;
+
+		/// <summary>What Resources.Load reads: UNITY_RESOURCES_PATH, by default the Resources folder beside the program.</summary>
+		public static string resourcesPath = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH")
+			?? Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		/// <summary>Every exception a script threw; Unity logs them and goes on.</summary>
+		public static readonly List<Exception> exceptions = new List<Exception>();
+
+		/// <summary>Raised for each scene load, before the scene's objects are built.</summary>
+		public static event Action<string, bool> levelLoaded;
+
+		static Host() { Defaults(); }
+
+		private static void Defaults()
+		{
+			platform = RuntimePlatform.Android;
+			deviceModel = "Android device";
+			operatingSystem = "Android OS 4.4.2 / API-19";
+			screenWidth = 1280;
+			screenHeight = 720;
+		}
+
+		/// <summary>Stands for a scene's contents: build runs each time the scene loads.</summary>
+		public static void RegisterScene(string level, Action build) { Engine.RegisterScene(level, build); }
+
+		internal static void OnLevelLoaded(string level, bool additive) { levelLoaded?.Invoke(level, additive); }
+
+		public static void Frame() { Engine.Frame(); }
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count; i++) Engine.Frame();
+		}
+
+		public static void RunSeconds(float seconds)
+		{
+			float end = Time.time + seconds;
+			while (Time.time < end - 1e-4f) Engine.Frame();
+		}
+
+		/// <summary>No scene load is queued and no coroutine is running.</summary>
+		public static bool idle { get { return Engine.Idle(); } }
+
+		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs, as the player does when it closes.</summary>
+		public static void Quit()
+		{
+			Engine.SendToAllObjects("OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+
+		/// <summary>A new start of the game: every object destroyed, the scene and the clock cleared; saved files stay.</summary>
+		public static void Restart() { Clear(false); }
+
+		/// <summary>A clean slate for a test: as Restart, and PlayerPrefs and the device values are cleared too.</summary>
+		public static void Reset() { Clear(true); }
+
+		private static void Clear(bool purge)
+		{
+			Engine.Clear();
+			Resources.Clear();
+			PlayerPrefs.Forget(purge);
+			QualitySettings.Reset();
+			Application.loadedLevelName = string.Empty;
+			Application.loadedLevel = -1;
+			Application.targetFrameRate = -1;
+			Time.time = 0f;
+			Time.frameCount = 0;
+			exceptions.Clear();
+			if (purge) Defaults();
+			Directory.CreateDirectory(Path.Combine(dataPath, "Data"));
+		}
+	}
+}
