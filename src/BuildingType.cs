@@ -32,5 +32,11 @@ public enum BuildingType
 	DrivingSchool,
 	Justin,
 	Bakery,
-	Diner
+	Diner,
+	/// <summary>
+	/// Added after Diner so the saved ints of the buildings above keep their meaning. HIDDEN is a
+	/// lot with nothing shown; None is no building type.
+	/// </summary>
+	HIDDEN,
+	None
 }

@@ -161,7 +161,7 @@ public class User : IndestructibleSingletonBehaviour<User>
         string zippedString = Serializer.Compress(xmlData);
         UserEncapsulateData encapsulate = new UserEncapsulateData(zippedString);
         string state = Serializer.SerializeObjectToString<UserEncapsulateData>(encapsulate);
-        LegoAPI.Instance.SetState(state);
+        LegoAPI.instance.SetState(state);
     }
 
     /// <summary>
