@@ -22,12 +22,15 @@ public abstract class GameTest : IDisposable
 		Host.levelLoaded += OnLevelLoaded;
 	}
 
+	/// <summary>Unity logs a script's exception and goes on; a test fails on it.</summary>
 	public virtual void Dispose()
 	{
+		List<Exception> thrown = new List<Exception>(Host.exceptions);
 		Host.levelLoaded -= OnLevelLoaded;
 		foreach (string name in m_settings) Environment.SetEnvironmentVariable(name, null);
 		Host.Reset();
 		Directory.Delete(Host.persistentDataPath, true);
+		Assert.Empty(thrown);
 	}
 
 	private void OnLevelLoaded(string level, bool additive) { loads.Add(level); }

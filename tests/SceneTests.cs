@@ -59,7 +59,6 @@ public class SceneTests : GameTest
 		Assert.Null(Object.FindObjectOfType<UILoading>());
 		Assert.Null(Object.FindObjectOfType<SceneTransitionController>());
 		Assert.NotNull(Object.FindObjectOfType<SwapAtlases>());
-		Assert.Empty(Host.exceptions);
 	}
 
 	[Fact]
