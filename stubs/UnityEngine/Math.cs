@@ -1,26 +1,13 @@
-// Stand-in for Unity's math types: Vector2, Vector3, Quaternion, Rect, Color and Mathf.
+// Stand-in for Unity's math types: Vector3, Quaternion, Rect and Mathf.
 using System;
 
 namespace UnityEngine
 {
-	public struct Vector2
-	{
-		public float x, y;
-
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
-
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-
-		public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
-	}
-
 	public struct Vector3
 	{
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-		public Vector3(float x, float y) : this(x, y, 0f) { }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 
@@ -33,8 +20,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-
-		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 
 		/// <summary>Equal within Unity's 1e-5 tolerance.</summary>
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
@@ -81,15 +66,6 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
-	public struct Color
-	{
-		public float r, g, b, a;
-
-		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-	}
-
 	public static class Mathf
 	{
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
@@ -105,8 +81,6 @@ namespace UnityEngine
 		public static float Max(float a, float b) { return a > b ? a : b; }
 
 		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static float Min(float a, float b) { return a < b ? a : b; }
 
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 	}
