@@ -35,6 +35,13 @@ public class UserTests : GameTest
 
 	private static string Xml(UserData data) { return Serializer.SerializeObjectToString(data); }
 
+	/// <summary>The UserData inside a compressed envelope.</summary>
+	private static UserData Unwrap(string envelope)
+	{
+		return Serializer.DeserializeStringToObject<UserData>(
+			Serializer.Decompress(Serializer.DeserializeStringToObject<UserEncapsulateData>(envelope).Data));
+	}
+
 	[Theory]
 	[InlineData(UserSaveFormat.Prefs)]
 	[InlineData(UserSaveFormat.Xml)]
@@ -172,8 +179,7 @@ public class UserTests : GameTest
 		user.SaveUserState();
 		string envelope = LegoAPI.instance.dataState;
 		Assert.StartsWith("<", envelope);
-		Assert.Equal(50, Serializer.DeserializeStringToObject<UserData>(
-			Serializer.Decompress(Serializer.DeserializeStringToObject<UserEncapsulateData>(envelope).Data)).studs);
+		Assert.Equal(50, Unwrap(envelope).studs);
 
 		UserData local = new UserData { studs = 10, tutorialStage = TutorialStage.Completed, wins = new[] { 3, 1 } };
 		local.minifigKeys.Add("pilot"); local.minifigValues.Add(true);
@@ -194,8 +200,7 @@ public class UserTests : GameTest
 		Assert.True(user.GetMinifigUnlocked("pilot"));
 		Assert.Equal(BuildingType.Vet, user.GetBuildingType("lot1"));
 		user.Save();
-		UserData merged = Serializer.DeserializeStringToObject<UserData>(
-			Serializer.Decompress(Serializer.DeserializeStringToObject<UserEncapsulateData>(PlayerPrefs.GetString(User.DEFAULT_ID)).Data));
+		UserData merged = Unwrap(PlayerPrefs.GetString(User.DEFAULT_ID));
 		Assert.Equal("truck", merged.liteVehicles[0].name);
 		Assert.Equal("tree", merged.buildingItemLots[0].items[0].name);
 
@@ -224,8 +229,7 @@ public class UserTests : GameTest
 		Assert.Equal("cap", user.GetCustomMinifigs()[0].parts[0]);
 		Assert.Equal(2, user.GetCustomMinifigs().Length);
 		user.SaveUserState();
-		UserData merged = Serializer.DeserializeStringToObject<UserData>(
-			Serializer.Decompress(Serializer.DeserializeStringToObject<UserEncapsulateData>(LegoAPI.instance.dataState).Data));
+		UserData merged = Unwrap(LegoAPI.instance.dataState);
 		VehicleCategory category = merged.vehicleCategories[0];
 		Assert.True(category.vehicles[0].unlocked);
 		Assert.True(category.vehicles[0].customs[0].unlocked);

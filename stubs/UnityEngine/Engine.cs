@@ -64,6 +64,11 @@ namespace UnityEngine
 		internal static void ComponentAdded(Component c)
 		{
 			if (!(c is MonoBehaviour mb) || c.gameObject.isAsset) return;
+			AwakeOrDefer(mb);
+		}
+
+		private static void AwakeOrDefer(MonoBehaviour mb)
+		{
 			if (s_defer > 0) s_pendingAwake.Add(mb);
 			else Awaken(mb);
 		}
@@ -83,7 +88,7 @@ namespace UnityEngine
 				if (mb.gameObject != go && !mb.gameObject.activeSelf) continue;
 				if (active)
 				{
-					if (!mb.awoken) { if (s_defer > 0) s_pendingAwake.Add(mb); else Awaken(mb); }
+					if (!mb.awoken) AwakeOrDefer(mb);
 					else if (mb.enabled) Invoke(mb, "OnEnable", null);
 				}
 				else if (mb.awoken)
@@ -354,10 +359,11 @@ namespace UnityEngine
 			}
 		}
 
-		private static void SendToAll(string message)
+		/// <summary>To every running behaviour; the per-frame messages only to those that have started.</summary>
+		internal static void SendToAll(string message, bool startedOnly = true)
 		{
 			foreach (MonoBehaviour mb in Behaviours())
-				if (mb.started && Running(mb)) Invoke(mb, message, null);
+				if ((mb.started || !startedOnly) && Running(mb)) Invoke(mb, message, null);
 		}
 
 		internal static void Frame()
@@ -381,12 +387,6 @@ namespace UnityEngine
 		}
 
 		internal static bool Idle() { return s_loads.Count == 0 && s_coroutines.Count == 0; }
-
-		internal static void SendToAllObjects(string message)
-		{
-			foreach (MonoBehaviour mb in Behaviours())
-				if (Running(mb)) Invoke(mb, message, null);
-		}
 
 		internal static void Clear()
 		{

@@ -66,7 +66,7 @@ namespace UnityEngine
 		/// <summary>Sends OnApplicationQuit and saves PlayerPrefs, as the player does when it closes.</summary>
 		public static void Quit()
 		{
-			Engine.SendToAllObjects("OnApplicationQuit");
+			Engine.SendToAll("OnApplicationQuit", false);
 			PlayerPrefs.Save();
 		}
 
