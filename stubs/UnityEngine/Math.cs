@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Vector3, Quaternion, Rect and Mathf.
+// Stand-in for Unity's math types: Vector3, Quaternion, Rect, Color, Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -83,5 +83,27 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return a > b ? a : b; }
 
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+
+		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+
+		public static Color white { get { return new Color(1f, 1f, 1f); } }
+		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
+		public static Color blue { get { return new Color(0f, 0f, 1f); } }
+		public static Color red { get { return new Color(1f, 0f, 0f); } }
+	}
+
+	public static class Random
+	{
+		private static readonly System.Random s_random = new System.Random();
+
+		/// <summary>An int in [min, max): the upper bound is excluded, as in Unity.</summary>
+		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
+
+		public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
 	}
 }
