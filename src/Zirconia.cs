@@ -1,5 +1,3 @@
-using P31RestKit;
-
 /// <summary>
 /// Wraps the Android licence checker Java object; each method forwards to the Java method named in
 /// its call.
