@@ -60,6 +60,7 @@ public static class Program
 
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 		new GameObject("User").AddComponent<User>();
+		new GameObject("Zirconia").AddComponent<InitZirconia>();
 	}
 
 	/// <summary>
