@@ -14,6 +14,8 @@ namespace UnityEngine
 
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public bool CompareTag(string tag) { return owner.tag == tag; }

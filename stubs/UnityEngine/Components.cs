@@ -18,7 +18,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioListener : Behaviour { }
+	public class AudioListener : Behaviour
+	{
+		/// <summary>Pauses every AudioSource but those set to ignore it.</summary>
+		public static bool pause;
+	}
 
 	public class TextAsset : Object
 	{

@@ -85,6 +85,7 @@ namespace UnityEngine
 			Application.loadedLevelName = string.Empty;
 			Application.loadedLevel = -1;
 			Application.targetFrameRate = -1;
+			AudioListener.pause = false;
 			Time.time = 0f;
 			Time.frameCount = 0;
 			exceptions.Clear();

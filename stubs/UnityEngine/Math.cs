@@ -83,6 +83,13 @@ namespace UnityEngine
 		public static int Max(int a, int b) { return a > b ? a : b; }
 
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+
+		/// <summary>Goes from 0 up to length and back as t grows.</summary>
+		public static float PingPong(float t, float length)
+		{
+			float m = t % (2f * length);
+			return length - Math.Abs((m < 0f ? m + 2f * length : m) - length);
+		}
 	}
 
 	public struct Color
