@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets the pace of a running minigame.
+/// </summary>
+public class SpeedController : MonoBehaviour
+{
+}
