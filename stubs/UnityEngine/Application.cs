@@ -1,6 +1,35 @@
 // Stand-in for Unity's Application, Time, Screen, SystemInfo and QualitySettings: the values the host sets.
 namespace UnityEngine
 {
+	public enum SystemLanguage
+	{
+		Chinese,
+		Czech,
+		Danish,
+		Dutch,
+		English,
+		Finnish,
+		French,
+		German,
+		Hungarian,
+		Italian,
+		Japanese,
+		Korean,
+		Norwegian,
+		Polish,
+		Russian,
+		Spanish,
+		Swedish,
+		Unknown
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
+	}
+
 	public enum RuntimePlatform
 	{
 		OSXEditor,
@@ -34,6 +63,20 @@ namespace UnityEngine
 		public static string dataPath { get { return Host.dataPath; } }
 
 		public static string persistentDataPath { get { return Host.persistentDataPath; } }
+
+		public static SystemLanguage systemLanguage { get { return Host.systemLanguage; } }
+
+		public static NetworkReachability internetReachability { get { return Host.internetReachability; } }
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		internal static LogCallback logCallback;
+
+		/// <summary>The one handler that gets every Debug line.</summary>
+		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
+
+		/// <summary>The host decides when the player closes.</summary>
+		public static void Quit() { }
 
 		/// <summary>Switches scenes at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.QueueLoad(name, false, false); }

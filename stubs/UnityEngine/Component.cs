@@ -14,6 +14,8 @@ namespace UnityEngine
 
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
+		public Collider collider { get { return owner.collider; } }
+
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public bool CompareTag(string tag) { return owner.tag == tag; }

@@ -182,6 +182,7 @@ namespace UnityEngine
 			case WaitForSeconds _: return phase == Phase.Update && later && Time.time >= co.resumeAt;
 			case Coroutine other: return phase == Phase.Update && other.done;
 			case AsyncOperation operation: return phase == Phase.Update && later && operation.isDone;
+			case WWW www: return phase == Phase.Update && later && www.isDone;
 			default: return phase == Phase.Update && later;
 			}
 		}

@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static string operatingSystem;
 		public static int screenWidth;
 		public static int screenHeight;
+		public static SystemLanguage systemLanguage;
+		public static NetworkReachability internetReachability;
 
 		/// <summary>Where PlayerPrefs and the saves live: UNITY_PERSISTENT_DATA_PATH, by default a folder in the user's local data.</summary>
 		public static string persistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
@@ -40,6 +42,8 @@ namespace UnityEngine
 			operatingSystem = "Android OS 4.4.2 / API-19";
 			screenWidth = 1280;
 			screenHeight = 720;
+			systemLanguage = SystemLanguage.English;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
 		/// <summary>Stands for a scene's contents: build runs each time the scene loads.</summary>
@@ -59,6 +63,12 @@ namespace UnityEngine
 			float end = Time.time + seconds;
 			while (Time.time < end - 1e-4f) Engine.Frame();
 		}
+
+		/// <summary>The key is down in the next frame.</summary>
+		public static void PressKey(KeyCode key) { Input.Press(key); }
+
+		/// <summary>The IMGUI button with this label is pressed in the next frame.</summary>
+		public static void PressButton(string label) { GUI.Press(label); }
 
 		/// <summary>No scene load is queued and no coroutine is running.</summary>
 		public static bool idle { get { return Engine.Idle(); } }
@@ -88,6 +98,9 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.frameCount = 0;
 			exceptions.Clear();
+			Input.Clear();
+			GUI.Press(null);
+			Application.RegisterLogCallback(null);
 			if (purge) Defaults();
 			Directory.CreateDirectory(Path.Combine(dataPath, "Data"));
 		}

@@ -1,0 +1,26 @@
+// Stand-in for Unity's Input: the keys the host presses.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		Escape = 27
+	}
+
+	public static class Input
+	{
+		private static readonly Dictionary<KeyCode, int> s_pressedFrame = new Dictionary<KeyCode, int>();
+
+		/// <summary>True in the frame the host pressed the key.</summary>
+		public static bool GetKeyDown(KeyCode key)
+		{
+			int frame;
+			return s_pressedFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
+		}
+
+		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }
+
+		internal static void Clear() { s_pressedFrame.Clear(); }
+	}
+}
