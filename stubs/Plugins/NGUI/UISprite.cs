@@ -1,0 +1,8 @@
+// Stand-in for NGUI's UISprite: it holds its sprite name and tint and draws nothing.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+	public string spriteName = string.Empty;
+	public Color color = Color.white;
+}
