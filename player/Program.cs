@@ -46,7 +46,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The first scene: the Play button, the boot object and the persistent singletons.
+	/// The first scene: the Play button, the boot object and the persistent singletons, the online
+	/// account's LegoID object among them.
 	/// </summary>
 	private static void BuildFirstScene()
 	{
@@ -60,6 +61,11 @@ public static class Program
 
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 		new GameObject("User").AddComponent<User>();
+
+		GameObject legoID = new GameObject("LegoID");
+		legoID.AddComponent<LEGOIDCallbackHandler>();
+		legoID.AddComponent<LegoIDManager>();
+		legoID.AddComponent<LegoIDServices>();
 	}
 
 	/// <summary>

@@ -152,6 +152,16 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Messenger<string, string>.RemoveListener("GetRequestComplete", OnGetRequestComplete);
+        Messenger<string, string>.RemoveListener("PostRequestComplete", OnPostRequestComplete);
+        Messenger<string, string>.RemoveListener("GenericPostRequestComplete", OnGenericPostRequestComplete);
+        Messenger<string>.RemoveListener("RequestFail", OnRequestFailed);
+        Messenger.RemoveListener("AuthenticationComplete", OnAuthenticationComplete);
+    }
+
     private void FetchConfig()
     {
         // A cached copy younger than its max-age avoids the network; otherwise the endpoint
@@ -292,6 +302,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             // ready turns true before the configuration download finishes. WaitForConfig sets it
             // again once that download ends.
             ready = true;
+            Messenger.Broadcast("EndpointsSetupComplete", MessengerMode.DONT_REQUIRE_LISTENER);
         }
         else
         {
@@ -905,7 +916,11 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                 }
             }
 
-            servicesQueue.RemoveAt(0);
+            // A failed token or deposit has already dropped the whole queue.
+            if (servicesQueue.Count > 0)
+            {
+                servicesQueue.RemoveAt(0);
+            }
         }
     }
 
