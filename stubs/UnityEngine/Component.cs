@@ -15,6 +15,7 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return owner.collider; } }
 
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
