@@ -16,6 +16,22 @@ namespace UnityEngine
 				return null;
 			}
 		}
+
+		/// <summary>The vertical field of view, in degrees.</summary>
+		public float fieldOfView = 60f;
+
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+		/// <summary>
+		/// x and y from 0 to 1 across the view, z the distance in front of the camera. A point behind the camera
+		/// gets a negative z and mirrored x and y, as in Unity.
+		/// </summary>
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float height = (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0);
+			return new Vector3(0.5f + 0.5f * p.x / (p.z * height * aspect), 0.5f + 0.5f * p.y / (p.z * height), p.z);
+		}
 	}
 
 	public class AudioListener : Behaviour { }
