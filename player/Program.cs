@@ -59,6 +59,7 @@ public static class Program
 		boot.AddComponent<CityHubLoader>().spinningStud = spinningStud;
 
 		new GameObject("SceneManager").AddComponent<SceneManager>();
+		new GameObject("VehiclePartController").AddComponent<VehiclePartController>();
 		new GameObject("User").AddComponent<User>();
 	}
 

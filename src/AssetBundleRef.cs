@@ -13,6 +13,7 @@ public class AssetBundleRef
 	public string name;
 	public State state = State.Waiting;
 	public float progress;
+	public UnityEngine.AssetBundle assetBundle;
 
 	public AssetBundleRef(string name)
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public static class EnumExtensions
 {
@@ -15,5 +16,30 @@ public static class EnumExtensions
 			index++;
 		}
 		return index;
+	}
+
+	/// <summary>
+	/// Whether the flag is one of the flags set in mask: Passenger_A is set in Passenger_A |
+	/// Freigth_A.
+	/// </summary>
+	public static bool IsSet(this Enum flag, Enum mask)
+	{
+		return (Convert.ToInt64(flag) & Convert.ToInt64(mask)) != 0;
+	}
+
+	/// <summary>
+	/// The indices (as ToIndex gives them) of the train kinds set in the mask, lowest first.
+	/// </summary>
+	public static List<int> GetTemplate(this TrainType mask)
+	{
+		List<int> indices = new List<int>();
+		foreach (TrainType kind in Enum.GetValues(typeof(TrainType)))
+		{
+			if (kind.IsSet(mask))
+			{
+				indices.Add(kind.ToIndex());
+			}
+		}
+		return indices;
 	}
 }

@@ -183,6 +183,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
     public GameObject[] CreateLandTrailers (int count, Vehicle.Type type, LandTrailerType trailerType)
     {
         // Trailers are spawned without drivers, and the list is reshuffled each time it runs out.
+        if (!m_shuffleListSpecials.ContainsKey(type)) return new GameObject[0];
         return CreateFromShuffleList(count, ref m_shuffleListSpecialsIndex, m_shuffleListSpecials [type][trailerType.ToIndex()], false, true);
     }
 
@@ -217,6 +218,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
     {
         List<int> tmpRailTypeList = trainType.GetTemplate ();
         tmpRailTypeList.Shuffle();
+        if (!m_shuffleListSpecials.ContainsKey(type)) return new GameObject[0];
         return CreateFromShuffleList(count, ref m_shuffleListSpecialsIndex, m_shuffleListSpecials [type][tmpRailTypeList[0]], false, true);
     }
 
@@ -245,6 +247,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
     /// <param name="type">Type.</param>
     public GameObject[] CreateTrain (int count, Vehicle.Type type, TrainType trainType, bool driver = true)
     {
+        if (!m_shuffleListSpecials.ContainsKey(type)) return new GameObject[0];
         return CreateTrainFromShuffleList(count, ref m_shuffleListSpecialsIndex, m_shuffleListSpecials [type], trainType, driver);
     }
 
@@ -362,7 +365,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
         List<int> railTypeList = new List<int> ();
         foreach (TrainType rail in Enum.GetValues(typeof(TrainType)))
         {
-            if (rail.IsSet (trainType)) 
+            if (rail.IsSet (trainType) && list [rail.ToIndex ()].Count > 0) 
             {
                 railTypeList.Add (rail.ToIndex ());
             }
@@ -374,6 +377,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
         List<GameObject> ret = new List<GameObject> ();
         while (count > 0) 
         {
+            int left = count;
             for (int i = 0; i < list[railTypeList[0]].Count && count > 0; i++ ) 
             {
                 if (m_shuffleListSpecials [Vehicle.Type.RailTrailer] [railTypeList [0]].Count > 0) 
@@ -386,6 +390,8 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
                     count--;
                 }
 			}
+            // No trailers of this kind: nothing more can be made.
+            if (left == count) break;
 
             index = 0;
             railTypeList.Shuffle();
@@ -506,6 +512,11 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
                     case Vehicle.Type.Water:
                         list [2].Add (SetVehicles(vehicles[j]));
                         break;
+                    case Vehicle.Type.LandTrailer:
+                        List<string> trailers = SetVehicles(vehicles[j]);
+                        trailers.ForEach(SetLandTrailers);
+                        list [3].Add (trailers);
+                        break;
 					case Vehicle.Type.Rail: 
                         list [4].Add (SetRailVehicles(vehicles[j], Vehicle.Type.Rail));
                         break;
@@ -574,7 +585,7 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
         }
 
         GameObject go = GetPrefab (name);
-        LandTrailerTemplate train = go.GetComponent<LandTrailerTemplate>();
+        LandTrailerTemplate train = null != go ? go.GetComponent<LandTrailerTemplate>() : null;
         if(train)
         {
             foreach (LandTrailerType t in Enum.GetValues(typeof(LandTrailerType)))

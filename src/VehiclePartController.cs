@@ -71,6 +71,10 @@ public class VehiclePartController : IndestructibleSingletonBehaviour<VehiclePar
     /// </summary>
     private void InitCategories()
     {
+        // A reset reads the catalogue again, so the names it added last time go first.
+        m_parts.Clear();
+        m_prices.Clear();
+
         if (null == asset)
         {
             asset = Resources.Load("GameData/Vehicles", typeof(TextAsset)) as TextAsset;
