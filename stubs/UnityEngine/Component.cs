@@ -16,6 +16,8 @@ namespace UnityEngine
 
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
+		public Collider collider { get { return owner.collider; } }
+
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public bool CompareTag(string tag) { return owner.tag == tag; }
@@ -33,6 +35,14 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+
+		/// <summary>On this object or the nearest parent that has one, active ones only.</summary>
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+				if (t.gameObject.activeInHierarchy && t.GetComponent<T>() != null) return t.GetComponent<T>();
+			return default(T);
+		}
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 

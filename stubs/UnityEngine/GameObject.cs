@@ -38,6 +38,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
+		public Collider collider { get { return GetComponent<Collider>(); } }
+
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public bool activeInHierarchy
@@ -59,6 +63,8 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.type) == null) AddComponent(required.type);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
 			Engine.ComponentAdded(c);

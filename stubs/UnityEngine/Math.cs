@@ -1,8 +1,19 @@
-// Stand-in for Unity's math types: Vector3, Quaternion, Rect, Color, Mathf and Random.
+// Stand-in for Unity's math types: Vector2, Vector3, Quaternion, Rect, Color, Mathf and Random.
 using System;
 
 namespace UnityEngine
 {
+	public struct Vector2
+	{
+		public float x, y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+	}
+
 	public struct Vector3
 	{
 		public float x, y, z;
@@ -13,13 +24,49 @@ namespace UnityEngine
 
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
+
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+		/// <summary>Turns a toward b by the angle between them times t, its length going linearly from a's to b's.</summary>
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude;
+			if (ma < 1e-6f || mb < 1e-6f) return Lerp(a, b, t);
+			Vector3 na = a * (1f / ma), nb = b * (1f / mb);
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			Vector3 side = nb - na * dot;
+			if (side.magnitude < 1e-6f) return Lerp(a, b, t);
+			double angle = Math.Acos(dot) * t;
+			Vector3 direction = na * (float)Math.Cos(angle) + side * ((float)Math.Sin(angle) / side.magnitude);
+			return direction * (ma + (mb - ma) * t);
+		}
+
+		/// <summary>From current toward target by at most maxDistanceDelta, never past it.</summary>
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 delta = target - current;
+			float distance = delta.magnitude;
+			if (distance <= maxDistanceDelta || distance == 0f) return target;
+			return current + delta * (maxDistanceDelta / distance);
+		}
+
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 
 		/// <summary>Equal within Unity's 1e-5 tolerance.</summary>
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
@@ -42,6 +89,47 @@ namespace UnityEngine
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+
+		/// <summary>A turn of angle degrees about axis.</summary>
+		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		{
+			double half = angle * Math.PI / 360.0;
+			Vector3 a = axis * ((float)Math.Sin(half) / axis.magnitude);
+			return new Quaternion(a.x, a.y, a.z, (float)Math.Cos(half));
+		}
+
+		/// <summary>Facing forward with the world's up kept up; identity for a zero vector.</summary>
+		public static Quaternion LookRotation(Vector3 forward)
+		{
+			float length = forward.magnitude;
+			if (length < 1e-6f) return identity;
+			float yaw = (float)(Math.Atan2(forward.x, forward.z) * 180.0 / Math.PI);
+			float pitch = (float)(-Math.Asin(Mathf.Clamp(forward.y / length, -1f, 1f)) * 180.0 / Math.PI);
+			return AngleAxis(yaw, Vector3.up) * AngleAxis(pitch, new Vector3(1f, 0f, 0f));
+		}
+
+		/// <summary>From a to b by t along the shorter arc.</summary>
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+			if (dot < 0f)
+			{
+				dot = -dot;
+				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+			}
+			float wa = 1f - t, wb = t;
+			if (dot < 0.9995f)
+			{
+				double angle = Math.Acos(dot);
+				double sin = Math.Sin(angle);
+				wa = (float)(Math.Sin((1f - t) * angle) / sin);
+				wb = (float)(Math.Sin(t * angle) / sin);
+			}
+			Quaternion q = new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
+			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
@@ -79,6 +167,13 @@ namespace UnityEngine
 		public static int Abs(int value) { return Math.Abs(value); }
 
 		public static float Max(float a, float b) { return a > b ? a : b; }
+
+		public static float Min(float a, float b) { return a < b ? a : b; }
+
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
+		}
 
 		public static int Max(int a, int b) { return a > b ? a : b; }
 

@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.Rigidbody: holds its velocity; nothing simulates.
+// Stand-in for UnityEngine.Rigidbody: holds its velocity and drag; nothing simulates.
 namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
+		public float drag;
 	}
 }

@@ -1,0 +1,12 @@
+// Stand-in for Unity's ParticleSystem: it holds whether it plays; nothing is emitted.
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying = true;
+
+		public void Stop() { isPlaying = false; }
+
+		public void Clear() { }
+	}
+}
