@@ -1,0 +1,43 @@
+// Stand-in for NGUI's EventDelegate: a method without parameters, named on a script, that a widget calls.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	public EventDelegate(Callback callback) : this(callback.Target as MonoBehaviour, callback.Method.Name) { }
+
+	public void Execute()
+	{
+		target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new System.Type[0], null)
+			.Invoke(target, null);
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (EventDelegate del in list.ToArray())
+		{
+			if (del.target) del.Execute();
+		}
+	}
+
+	/// <summary>Makes the callback the list's only delegate.</summary>
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		list.Clear();
+		list.Add(del);
+		return del;
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for NGUI's UISprite: it holds its sprite name and tint and draws nothing.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+	public string spriteName = string.Empty;
+	public Color color = Color.white;
+
+	/// <summary>Sizes the widget to its sprite's pixels; there are no pixels here.</summary>
+	public void MakePixelPerfect() { }
+}
