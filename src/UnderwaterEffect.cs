@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The camera's close underwater fog, an image effect; nothing is rendered here.
+/// </summary>
+public class UnderwaterEffect : MonoBehaviour
+{
+}
