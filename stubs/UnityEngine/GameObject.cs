@@ -40,6 +40,8 @@ namespace UnityEngine
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public bool activeInHierarchy

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Input: the keys the host presses.
+// Stand-in for Unity's Input: the keys the host presses, and a touch screen that nobody touches.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,6 +7,11 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		Escape = 27
+	}
+
+	public struct Touch
+	{
+		public Vector2 position;
 	}
 
 	public static class Input
@@ -22,5 +28,9 @@ namespace UnityEngine
 		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }
 
 		internal static void Clear() { s_pressedFrame.Clear(); }
+
+		public static int touchCount { get { return 0; } }
+
+		public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "No touch on the screen."); }
 	}
 }

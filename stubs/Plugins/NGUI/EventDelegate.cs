@@ -5,6 +5,8 @@ using UnityEngine;
 
 public class EventDelegate
 {
+	public delegate void Callback();
+
 	public MonoBehaviour target;
 	public string methodName;
 
@@ -13,6 +15,8 @@ public class EventDelegate
 		this.target = target;
 		this.methodName = methodName;
 	}
+
+	public EventDelegate(Callback callback) : this(callback.Target as MonoBehaviour, callback.Method.Name) { }
 
 	public void Execute()
 	{
@@ -26,5 +30,14 @@ public class EventDelegate
 		{
 			if (del.target) del.Execute();
 		}
+	}
+
+	/// <summary>Makes the callback the list's only delegate.</summary>
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		list.Clear();
+		list.Add(del);
+		return del;
 	}
 }

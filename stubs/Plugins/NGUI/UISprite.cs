@@ -5,4 +5,7 @@ public class UISprite : MonoBehaviour
 {
 	public string spriteName = string.Empty;
 	public Color color = Color.white;
+
+	/// <summary>Sizes the widget to its sprite's pixels; there are no pixels here.</summary>
+	public void MakePixelPerfect() { }
 }
