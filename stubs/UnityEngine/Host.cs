@@ -33,6 +33,9 @@ namespace UnityEngine
 		/// <summary>Raised for each scene load, before the scene's objects are built.</summary>
 		public static event Action<string, bool> levelLoaded;
 
+		/// <summary>Raised by Restart and Reset, for the plug-in stand-ins' static state: a new start of the game has none.</summary>
+		public static event Action cleared;
+
 		static Host() { Defaults(); }
 
 		private static void Defaults()
@@ -104,6 +107,7 @@ namespace UnityEngine
 			Application.RegisterLogCallback(null);
 			if (purge) Defaults();
 			Directory.CreateDirectory(Path.Combine(dataPath, "Data"));
+			cleared?.Invoke();
 		}
 	}
 }
