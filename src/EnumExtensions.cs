@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
 
 public static class EnumExtensions
 {
@@ -41,5 +43,22 @@ public static class EnumExtensions
 			}
 		}
 		return indices;
+	}
+
+	/// <summary>
+	/// The member of T named text, or whose Description reads text: VehicleType's "SPACE" and
+	/// "Space" both give SPACE. Throws ArgumentException when no member matches.
+	/// </summary>
+	public static T GetEnumFromString<T>(string text)
+	{
+		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
+		{
+			DescriptionAttribute description = (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
+			if (field.Name == text || (description != null && description.Description == text))
+			{
+				return (T)field.GetValue(null);
+			}
+		}
+		throw new ArgumentException("No " + typeof(T).Name + " named " + text);
 	}
 }
