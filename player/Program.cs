@@ -2,6 +2,7 @@
 // taps and typing from standard input, one a line.
 using System;
 using System.Globalization;
+using Lorrorio.Unity.Debugger;
 using UnityEngine;
 
 public static class Program
@@ -30,6 +31,11 @@ public static class Program
 			case "click":
 				Click(argument);
 				break;
+			case "console":
+				GUIConsole console = UnityEngine.Object.FindObjectOfType<GUIConsole>();
+				if (console == null) Console.WriteLine("The debug console is off");
+				else console.Submit(argument);
+				break;
 			case "wait":
 				Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
 				break;
@@ -47,7 +53,7 @@ public static class Program
 
 	/// <summary>
 	/// The first scene: the Play button, the boot object and the persistent singletons, the online
-	/// account's LegoID object among them.
+	/// account's LegoID object among them, and the debug console with the game's commands.
 	/// </summary>
 	private static void BuildFirstScene()
 	{
@@ -68,6 +74,10 @@ public static class Program
 		legoID.AddComponent<LEGOIDCallbackHandler>();
 		legoID.AddComponent<LegoIDManager>();
 		legoID.AddComponent<LegoIDServices>();
+
+		GameObject console = new GameObject("DebugConsole");
+		console.AddComponent<GUIConsole>();
+		console.AddComponent<LegoCityDebugCommands>();
 	}
 
 	/// <summary>
