@@ -5,6 +5,8 @@ namespace UnityEngine
 	{
 		public static Color color;
 
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 
 		public static void DrawWireSphere(Vector3 center, float radius) { }

@@ -40,4 +40,23 @@ public class EventDelegate
 		list.Add(del);
 		return del;
 	}
+
+	/// <summary>Adds the callback unless the list already calls it.</summary>
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		EventDelegate found = list.Find(d => d.Calls(del));
+		if (found != null) return found;
+		list.Add(del);
+		return del;
+	}
+
+	/// <summary>True when the list called the callback.</summary>
+	public static bool Remove(List<EventDelegate> list, Callback callback)
+	{
+		EventDelegate del = new EventDelegate(callback);
+		return list.RemoveAll(d => d.Calls(del)) > 0;
+	}
+
+	private bool Calls(EventDelegate other) { return ReferenceEquals(target, other.target) && methodName == other.methodName; }
 }

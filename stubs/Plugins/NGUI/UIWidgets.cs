@@ -4,6 +4,7 @@ using UnityEngine;
 public class UILabel : MonoBehaviour
 {
 	public string text = string.Empty;
+	public Color color = Color.white;
 }
 
 public class UISlider : MonoBehaviour
