@@ -104,6 +104,15 @@ namespace UnityEngine
 		public static int width { get { return Host.screenWidth; } }
 
 		public static int height { get { return Host.screenHeight; } }
+
+		/// <summary>How long the screen stays lit without a touch: a SleepTimeout value or seconds.</summary>
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
 	}
 
 	public static class SystemInfo

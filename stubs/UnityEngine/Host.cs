@@ -67,6 +67,15 @@ namespace UnityEngine
 		/// <summary>The key is down in the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
+		/// <summary>The key is held down (GetKey, the axes) until released.</summary>
+		public static void HoldKey(KeyCode key, bool down = true) { Input.Hold(key, down); }
+
+		/// <summary>The device's tilt (Input.acceleration), in g.</summary>
+		public static void Tilt(Vector3 acceleration) { Input.Tilt(acceleration); }
+
+		/// <summary>The touches on the screen from now on, each with its phase; none lifts every finger.</summary>
+		public static void Touch(params Touch[] touches) { Input.SetTouches(touches); }
+
 		/// <summary>The IMGUI button with this label is pressed in the next frame.</summary>
 		public static void PressButton(string label) { GUI.Press(label); }
 
@@ -100,6 +109,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			exceptions.Clear();
 			Input.Clear();
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			GUI.Press(null);
 			Application.RegisterLogCallback(null);
 			if (purge) Defaults();

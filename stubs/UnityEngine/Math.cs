@@ -11,7 +11,19 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
+		public static Vector2 one { get { return new Vector2(1f, 1f); } }
+
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+
+		public static Vector2 operator -(Vector2 v) { return new Vector2(-v.x, -v.y); }
+
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 	}
 
 	public struct Vector3
@@ -28,7 +40,12 @@ namespace UnityEngine
 
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+
+		/// <summary>Length 1 in the same direction; zero for a vector too short to have one.</summary>
+		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; } }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -40,6 +57,12 @@ namespace UnityEngine
 
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+
+		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
+		{
+			float length = v.magnitude;
+			return length > maxLength ? v * (maxLength / length) : v;
+		}
 
 		/// <summary>Turns a toward b by the angle between them times t, its length going linearly from a's to b's.</summary>
 		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
@@ -97,6 +120,25 @@ namespace UnityEngine
 		public static Quaternion Euler(float x, float y, float z) { return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, Vector3.forward); }
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+
+		/// <summary>The angles Euler takes back, each in degrees from 0 to 360.</summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double sx = Mathf.Clamp(-2f * (y * z - w * x), -1f, 1f);
+				double ax = Math.Asin(sx);
+				double ay = Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+				double az = Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+				return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
+			}
+		}
+
+		private static float Degrees(double radians)
+		{
+			float degrees = (float)(radians * 180.0 / Math.PI);
+			return degrees < 0f ? degrees + 360f : degrees;
+		}
 
 		/// <summary>From a to b by t, along the shorter way, normalised.</summary>
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
