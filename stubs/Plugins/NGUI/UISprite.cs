@@ -1,8 +1,9 @@
-// Stand-in for NGUI's UISprite: it holds its sprite name and tint and draws nothing.
+// Stand-in for NGUI's UISprite: it holds its atlas, sprite name and tint and draws nothing.
 using UnityEngine;
 
-public class UISprite : MonoBehaviour
+public class UISprite : UIWidget
 {
+	public UIAtlas atlas;
 	public string spriteName = string.Empty;
 	public Color color = Color.white;
 
