@@ -104,6 +104,25 @@ namespace UnityEngine
 		public static int width { get { return Host.screenWidth; } }
 
 		public static int height { get { return Host.screenHeight; } }
+
+		public static bool fullScreen { get { return Host.fullScreen; } }
+
+		/// <summary>Dots per inch; 0 when the device does not tell.</summary>
+		public static float dpi { get { return Host.dpi; } }
+
+		/// <summary>The screen's size in full screen; in a window, the desktop's (the display's).</summary>
+		public static Resolution currentResolution
+		{
+			get { return fullScreen ? new Resolution { width = width, height = height } : Host.display; }
+		}
+
+		/// <summary>The player's window (or full screen) takes this size at once.</summary>
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Host.screenWidth = width;
+			Host.screenHeight = height;
+			Host.fullScreen = fullscreen;
+		}
 	}
 
 	public static class SystemInfo

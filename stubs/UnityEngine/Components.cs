@@ -32,6 +32,17 @@ namespace UnityEngine
 			float height = (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0);
 			return new Vector3(0.5f + 0.5f * p.x / (p.z * height * aspect), 0.5f + 0.5f * p.y / (p.z * height), p.z);
 		}
+
+		/// <summary>
+		/// The point at screen pixel x, y and distance z in front of the camera: the inverse of WorldToViewportPoint.
+		/// </summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float height = (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0);
+			float x = (2f * position.x / Screen.width - 1f) * position.z * height * aspect;
+			float y = (2f * position.y / Screen.height - 1f) * position.z * height;
+			return transform.position + transform.rotation * new Vector3(x, y, position.z);
+		}
 	}
 
 	public class AudioListener : Behaviour

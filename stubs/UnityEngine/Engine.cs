@@ -361,10 +361,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>To every running behaviour; the per-frame messages only to those that have started.</summary>
-		internal static void SendToAll(string message, bool startedOnly = true)
+		internal static void SendToAll(string message, bool startedOnly = true, object value = null)
 		{
 			foreach (MonoBehaviour mb in Behaviours())
-				if ((mb.started || !startedOnly) && Running(mb)) Invoke(mb, message, null);
+				if ((mb.started || !startedOnly) && Running(mb)) Invoke(mb, message, value);
 		}
 
 		internal static void Frame()

@@ -28,6 +28,13 @@ namespace UnityEngine
 
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return text; }
 
+		/// <summary>The index of the label the host pressed in this frame, else selected.</summary>
+		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
+		{
+			int pressed = System.Array.IndexOf(texts, s_pressed);
+			return pressed >= 0 && Time.frameCount == s_pressedFrame ? pressed : selected;
+		}
+
 		internal static void Press(string label)
 		{
 			s_pressed = label;

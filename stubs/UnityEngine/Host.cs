@@ -13,6 +13,10 @@ namespace UnityEngine
 		public static string operatingSystem;
 		public static int screenWidth;
 		public static int screenHeight;
+		public static bool fullScreen;
+		public static float dpi;
+		/// <summary>The display's own size: the desktop's resolution when the player runs in a window.</summary>
+		public static Resolution display;
 		public static SystemLanguage systemLanguage;
 		public static NetworkReachability internetReachability;
 
@@ -42,6 +46,9 @@ namespace UnityEngine
 			operatingSystem = "Android OS 4.4.2 / API-19";
 			screenWidth = 1280;
 			screenHeight = 720;
+			fullScreen = true;
+			dpi = 0f;
+			display = new Resolution { width = 1280, height = 720 };
 			systemLanguage = SystemLanguage.English;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}

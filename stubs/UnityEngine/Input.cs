@@ -25,6 +25,14 @@ namespace UnityEngine
 			return s_pressedFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
 		}
 
+		/// <summary>A key the host presses is held for that one frame.</summary>
+		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
+
+		/// <summary>Nobody touches the screen, so no mouse button goes down.</summary>
+		public static bool GetMouseButtonDown(int button) { return false; }
+
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+
 		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }
 
 		internal static void Clear() { s_pressedFrame.Clear(); }
