@@ -6,6 +6,19 @@ public class UIStripDifficultyPopup : MonoBehaviour
 	private UIBadgeManagerMobile badge;
 	
 	/// <summary>
+	/// Listens for the whole lifetime, so a badge can strip the popup while this object is hidden.
+	/// </summary>
+	void Awake()
+	{
+		Messenger<bool>.AddListener("StripDifficultyUI", StripDifficultyPopup);
+	}
+	
+	void OnDestroy()
+	{
+		Messenger<bool>.RemoveListener("StripDifficultyUI", StripDifficultyPopup);
+	}
+	
+	/// <summary>
 	/// Raises the strip difficulty popup event.
 	/// </summary>
 	/// <param name="e">If set to <c>true</c> e.</param>

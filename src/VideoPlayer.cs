@@ -128,8 +128,8 @@ public class VideoPlayer : MonoBehaviour
 
     private string GetVideoNameSuffix()
     {
-        string[] _strs = videoName.Split('_');
-        return _strs[1];
+        // A name without an underscore is its own suffix: "Intro" broadcasts "CompleteIntro".
+        return videoName.Substring(videoName.IndexOf('_') + 1);
     }
 
     IEnumerator PlayVideoCoroutine(string videoPath)
