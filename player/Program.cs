@@ -30,6 +30,9 @@ public static class Program
 			case "click":
 				Click(argument);
 				break;
+			case "gui":
+				Host.PressButton(argument);
+				break;
 			case "wait":
 				Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
 				break;
