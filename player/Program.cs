@@ -36,6 +36,9 @@ public static class Program
 				if (console == null) Console.WriteLine("The debug console is off");
 				else console.Submit(argument);
 				break;
+			case "gui":
+				Host.PressButton(argument);
+				break;
 			case "wait":
 				Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));
 				break;

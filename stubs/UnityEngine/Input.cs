@@ -99,6 +99,12 @@ namespace UnityEngine
 		/// <summary>Where the first touch is, or was last.</summary>
 		public static Vector3 mousePosition { get; private set; }
 
+		/// <summary>Button 0 goes down in the frame the first touch begins.</summary>
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
+		}
+
 		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }
 
 		internal static void Hold(KeyCode key, bool down)

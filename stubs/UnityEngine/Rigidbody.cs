@@ -6,5 +6,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float drag;
 		public bool isKinematic;
+
+		/// <summary>Nothing simulates, so a force moves nothing.</summary>
+		public void AddForce(Vector3 force) { }
 	}
 }
