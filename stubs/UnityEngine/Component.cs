@@ -16,6 +16,8 @@ namespace UnityEngine
 
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Collider collider { get { return owner.collider; } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 

@@ -367,6 +367,54 @@ namespace UnityEngine
 				if ((mb.started || !startedOnly) && Running(mb)) Invoke(mb, message, null);
 		}
 
+		private static List<MonoBehaviour> Scripts(Camera camera)
+		{
+			return camera.gameObject.components.FindAll(c => c is MonoBehaviour mb && Running(mb)).ConvertAll(c => (MonoBehaviour)c);
+		}
+
+		/// <summary>
+		/// Each enabled camera renders: its object's scripts get OnPreCull, OnPreRender, then OnRenderImage in
+		/// component order, each one's destination the next one's source and the last one's the screen (null).
+		/// </summary>
+		private static void Render()
+		{
+			Type[] images = { typeof(RenderTexture), typeof(RenderTexture) };
+			foreach (Camera camera in Camera.allCameras)
+			{
+				if (!camera.isActiveAndEnabled) continue;
+				Camera.current = camera;
+				foreach (MonoBehaviour mb in Scripts(camera)) Invoke(mb, "OnPreCull", null);
+				foreach (MonoBehaviour mb in Scripts(camera)) Invoke(mb, "OnPreRender", null);
+				int width = (int)(camera.rect.width * Screen.width), height = (int)(camera.rect.height * Screen.height);
+				RenderTexture source = new RenderTexture(width, height, 24);
+				List<(MonoBehaviour, MethodInfo)> effects = new List<(MonoBehaviour, MethodInfo)>();
+				foreach (MonoBehaviour mb in Scripts(camera))
+				{
+					for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+					{
+						MethodInfo m = t.GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, images, null);
+						if (m == null) continue;
+						effects.Add((mb, m));
+						break;
+					}
+				}
+				for (int i = 0; i < effects.Count; i++)
+				{
+					RenderTexture destination = i == effects.Count - 1 ? null : RenderTexture.GetTemporary(width, height);
+					try
+					{
+						effects[i].Item2.Invoke(effects[i].Item1, new object[] { source, destination });
+					}
+					catch (TargetInvocationException e)
+					{
+						Debug.LogException(e.InnerException);
+					}
+					source = destination;
+				}
+			}
+			Camera.current = null;
+		}
+
 		internal static void Frame()
 		{
 			Time.frameCount++;
@@ -381,6 +429,7 @@ namespace UnityEngine
 			RunCoroutines(Phase.Update);
 			RunInvokes();
 			SendToAll("LateUpdate");
+			Render();
 			SendToAll("OnGUI");
 			RunCoroutines(Phase.EndOfFrame);
 			ProcessDestroys();

@@ -12,6 +12,8 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 	}
 
 	public struct Vector3
@@ -28,7 +30,18 @@ namespace UnityEngine
 
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+
+		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; } }
+
+		/// <summary>The angle between the two directions, in degrees from 0 to 180.</summary>
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float dot = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
+			return (float)(Math.Acos(dot) * 180.0 / Math.PI);
+		}
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -175,6 +188,14 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = (float)Math.PI;
+
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
