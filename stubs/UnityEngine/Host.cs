@@ -64,7 +64,7 @@ namespace UnityEngine
 			while (Time.time < end - 1e-4f) Engine.Frame();
 		}
 
-		/// <summary>The key is down in the next frame.</summary>
+		/// <summary>The key is down in the next frame and up in the one after.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
 		/// <summary>The IMGUI button with this label is pressed in the next frame.</summary>

@@ -6,7 +6,8 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		Escape = 27
+		Escape = 27,
+		Space = 32
 	}
 
 	public struct Touch
@@ -23,6 +24,13 @@ namespace UnityEngine
 		{
 			int frame;
 			return s_pressedFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
+		}
+
+		/// <summary>True in the frame after the host pressed the key: a press is a tap, released a frame later.</summary>
+		public static bool GetKeyUp(KeyCode key)
+		{
+			int frame;
+			return s_pressedFrame.TryGetValue(key, out frame) && frame + 1 == Time.frameCount;
 		}
 
 		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }

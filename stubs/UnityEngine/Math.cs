@@ -179,6 +179,8 @@ namespace UnityEngine
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
 		public static float Abs(float f) { return Math.Abs(f); }
@@ -216,6 +218,8 @@ namespace UnityEngine
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f); } }
+		public static Color green { get { return new Color(0f, 1f, 0f); } }
+		public static Color black { get { return new Color(0f, 0f, 0f); } }
 	}
 
 	public static class Random
