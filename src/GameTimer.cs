@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// A minigame's clock: the seconds remaining. It counts down to zero between "StartTimer" and
-/// "StopTimer".
+/// "StopTimer". It also runs the countdown before play: "StartCountdown" with its seconds is
+/// answered by "CompleteCountdown" once they have passed.
 /// </summary>
 public class GameTimer : MonoBehaviour
 {
@@ -13,12 +14,14 @@ public class GameTimer : MonoBehaviour
 	{
 		Messenger.AddListener("StartTimer", OnStartTimer);
 		Messenger.AddListener("StopTimer", OnStopTimer);
+		Messenger<float>.AddListener("StartCountdown", OnStartCountdown);
 	}
 
 	private void OnDestroy()
 	{
 		Messenger.RemoveListener("StartTimer", OnStartTimer);
 		Messenger.RemoveListener("StopTimer", OnStopTimer);
+		Messenger<float>.RemoveListener("StartCountdown", OnStartCountdown);
 	}
 
 	private void OnStartTimer()
@@ -29,6 +32,16 @@ public class GameTimer : MonoBehaviour
 	private void OnStopTimer()
 	{
 		m_running = false;
+	}
+
+	private void OnStartCountdown(float seconds)
+	{
+		Invoke("CompleteCountdown", seconds);
+	}
+
+	private void CompleteCountdown()
+	{
+		Messenger.Broadcast("CompleteCountdown");
 	}
 
 	private void Update()
