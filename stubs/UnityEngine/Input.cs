@@ -105,6 +105,13 @@ namespace UnityEngine
 			return button == 0 && s_touches.Length > 0 && s_touches[0].phase == TouchPhase.Began;
 		}
 
+		/// <summary>True in the frame after the host pressed the key: a press is a tap, released a frame later.</summary>
+		public static bool GetKeyUp(KeyCode key)
+		{
+			int frame;
+			return s_pressedFrame.TryGetValue(key, out frame) && frame + 1 == Time.frameCount;
+		}
+
 		internal static void Press(KeyCode key) { s_pressedFrame[key] = Time.frameCount + 1; }
 
 		internal static void Hold(KeyCode key, bool down)
