@@ -18,6 +18,11 @@ namespace UnityEngine
 
 		public Vector3 max { get { return center + extents; } }
 
+		public bool Contains(Vector3 point)
+		{
+			return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && point.z >= min.z && point.z <= max.z;
+		}
+
 		/// <summary>Grows the box to hold the other box too.</summary>
 		public void Encapsulate(Bounds bounds)
 		{

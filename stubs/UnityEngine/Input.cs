@@ -68,6 +68,13 @@ namespace UnityEngine
 			throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 		}
 
+		/// <summary>"Jump" is down while the host holds Space; no other button is set up.</summary>
+		public static bool GetButton(string buttonName)
+		{
+			if (buttonName != "Jump") throw new ArgumentException("Input Button " + buttonName + " is not setup.");
+			return GetKey(KeyCode.Space);
+		}
+
 		/// <summary>As GetAxisRaw: the keys act at once, without Unity's smoothing.</summary>
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 

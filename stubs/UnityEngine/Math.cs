@@ -40,11 +40,15 @@ namespace UnityEngine
 
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 
+		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; } }
+
+		public void Normalize() { this = normalized; }
 
 		/// <summary>The angle between the two directions, in degrees from 0 to 180.</summary>
 		public static float Angle(Vector3 from, Vector3 to)
@@ -79,7 +83,12 @@ namespace UnityEngine
 			Vector3 na = a * (1f / ma), nb = b * (1f / mb);
 			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
 			Vector3 side = nb - na * dot;
-			if (side.magnitude < 1e-6f) return Lerp(a, b, t);
+			if (side.magnitude < 1e-6f)
+			{
+				if (dot > 0f) return Lerp(a, b, t);
+				// Opposite directions: turn about an axis at right angles to a, level where a is not upright.
+				side = Mathf.Abs(na.y) < 0.99f ? new Vector3(na.z, 0f, -na.x) : new Vector3(1f, 0f, 0f) - na * na.x;
+			}
 			double angle = Math.Acos(dot) * t;
 			Vector3 direction = na * (float)Math.Cos(angle) + side * ((float)Math.Sin(angle) / side.magnitude);
 			return direction * (ma + (mb - ma) * t);
@@ -99,6 +108,8 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+
+		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 
 		/// <summary>Equal within Unity's 1e-5 tolerance.</summary>
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
