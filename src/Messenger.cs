@@ -77,7 +77,10 @@ public static class Messenger<T, U>
 
 	public static void RemoveListener(string eventType, Callback<T, U> handler) { Messenger.Remove(s_events, eventType, handler); }
 
-	public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode = Messenger.DEFAULT_MODE)
+	/// <summary>
+	/// Without the second argument its listeners get U's default (null for a string).
+	/// </summary>
+	public static void Broadcast(string eventType, T arg1, U arg2 = default(U), MessengerMode mode = Messenger.DEFAULT_MODE)
 	{
 		Callback<T, U> callback = Messenger.Listeners(s_events, eventType, mode) as Callback<T, U>;
 		if (callback != null) callback(arg1, arg2);
