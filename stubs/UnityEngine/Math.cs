@@ -98,6 +98,8 @@ namespace UnityEngine
 
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 
+		public static Vector3 operator -(Vector3 v) { return new Vector3(-v.x, -v.y, -v.z); }
+
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 
 		/// <summary>Equal within Unity's 1e-5 tolerance.</summary>

@@ -1,9 +1,10 @@
-// Stand-in for Unity's renderers: they draw nothing; a renderer's bounds is the world box the host gives it.
+// Stand-in for Unity's renderers: they draw nothing; a renderer's bounds is the world box the host gives it, enabled whether it would show.
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
 		public Bounds bounds;
+		public bool enabled = true;
 
 		private Material[] m_materials = new Material[0];
 
