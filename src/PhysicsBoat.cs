@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The swamp chase's boat; Jump is true while it is in the air.
+/// The swamp chase's boat, the player's vehicle there; Jump is true while it is in the air.
 /// </summary>
-public class PhysicsBoat : MonoBehaviour
+public class PhysicsBoat : PhysicsVehicleBase
 {
 	public bool Jump { get; set; }
 }
