@@ -11,7 +11,7 @@ namespace UnityEngine
 		private enum Phase { Fixed, Update, EndOfFrame }
 
 		private sealed class Pending { public Object target; public float time; }
-		private sealed class Invocation { public MonoBehaviour owner; public string method; public float time; public float repeat; }
+		private sealed class Invocation { public MonoBehaviour owner; public string method; public float time; }
 		private sealed class Load { public string level; public bool additive; public AsyncOperation operation; }
 		private sealed class Deferral : IDisposable
 		{
@@ -203,9 +203,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+			s_invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -224,8 +224,7 @@ namespace UnityEngine
 			{
 				if (i.owner.destroyed) { s_invokes.Remove(i); continue; }
 				if (Time.time < i.time || !i.owner.gameObject.activeInHierarchy) continue;
-				if (i.repeat > 0f) i.time += i.repeat;
-				else s_invokes.Remove(i);
+				s_invokes.Remove(i);
 				Invoke(i.owner, i.method, null);
 			}
 		}

@@ -49,8 +49,6 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key) { Prefs.Remove(key); }
 
-		public static void DeleteAll() { Prefs.Clear(); }
-
 		public static void Save()
 		{
 			StringBuilder text = new StringBuilder();
