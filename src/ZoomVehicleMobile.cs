@@ -149,8 +149,8 @@ public class ZoomVehicleMobile : MonoBehaviour
         float accumulator = 0;
         while (!foundPosition)
         {
-            // Steps 0.01 units further out each pass until all four corners are in front of the
-            // camera and project inside viewport x and y in [0,1]. A corner behind the camera
+            // Steps 0.01 units further out each pass until all four corners are in the view: in
+            // front of the camera and inside viewport x and y in [0,1]. A corner behind the camera
             // projects mirrored, so without the depth it could count as inside.
             accumulator += 0.01f;
             Camera.main.transform.position = m_bounds.center + dir * accumulator;
@@ -158,8 +158,7 @@ public class ZoomVehicleMobile : MonoBehaviour
             int insidePoints = 0;
             foreach (Vector3 point in m_aabbPoints)
             {
-                Vector3 aux = Camera.main.WorldToViewportPoint(point);
-                if (aux.z > 0f && (aux.x >= 0f && aux.x <= 1f) && (aux.y >= 0f && aux.y <= 1f))
+                if (MathUtil.IsInViewport(point))
                 {
                     insidePoints++;
                 }
