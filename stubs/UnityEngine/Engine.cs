@@ -33,6 +33,7 @@ namespace UnityEngine
 		private static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		private static readonly List<string> s_sceneIndex = new List<string>();
 		private static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
+		private static readonly Dictionary<Type, MethodInfo> s_renderImages = new Dictionary<Type, MethodInfo>();
 		private static int s_defer;
 		internal static bool creatingAsset;
 
@@ -371,13 +372,23 @@ namespace UnityEngine
 			return camera.gameObject.components.FindAll(c => c is MonoBehaviour mb && Running(mb)).ConvertAll(c => (MonoBehaviour)c);
 		}
 
+		/// <summary>The type's OnRenderImage(RenderTexture, RenderTexture), its own or inherited; null when it has none.</summary>
+		private static MethodInfo RenderImage(Type type)
+		{
+			if (s_renderImages.TryGetValue(type, out MethodInfo cached)) return cached;
+			Type[] images = { typeof(RenderTexture), typeof(RenderTexture) };
+			MethodInfo found = null;
+			for (Type t = type; t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+				found = t.GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, images, null);
+			return s_renderImages[type] = found;
+		}
+
 		/// <summary>
 		/// Each enabled camera renders: its object's scripts get OnPreCull, OnPreRender, then OnRenderImage in
 		/// component order, each one's destination the next one's source and the last one's the screen (null).
 		/// </summary>
 		private static void Render()
 		{
-			Type[] images = { typeof(RenderTexture), typeof(RenderTexture) };
 			foreach (Camera camera in Camera.allCameras)
 			{
 				if (!camera.isActiveAndEnabled) continue;
@@ -389,13 +400,8 @@ namespace UnityEngine
 				List<(MonoBehaviour, MethodInfo)> effects = new List<(MonoBehaviour, MethodInfo)>();
 				foreach (MonoBehaviour mb in Scripts(camera))
 				{
-					for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-					{
-						MethodInfo m = t.GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, images, null);
-						if (m == null) continue;
-						effects.Add((mb, m));
-						break;
-					}
+					MethodInfo m = RenderImage(mb.GetType());
+					if (m != null) effects.Add((mb, m));
 				}
 				for (int i = 0; i < effects.Count; i++)
 				{
