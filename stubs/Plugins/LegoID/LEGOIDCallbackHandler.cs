@@ -50,9 +50,7 @@ public class LEGOIDCallbackHandler : MonoBehaviour
 	/// <summary>Messenger, Messenger&lt;string&gt; or Messenger&lt;string, string&gt;.Broadcast, no listener required.</summary>
 	internal static void Broadcast(string eventType, params string[] args)
 	{
-		Type messenger = null;
-		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			messenger = messenger ?? assembly.GetType(args.Length == 0 ? "Messenger" : "Messenger`" + args.Length);
+		Type messenger = Type.GetType((args.Length == 0 ? "Messenger" : "Messenger`" + args.Length) + ", Assembly-CSharp");
 		if (messenger == null) return;
 		if (args.Length > 0) messenger = messenger.MakeGenericType(Array.ConvertAll(args, a => typeof(string)));
 		MethodInfo broadcast = messenger.GetMethod("Broadcast");
