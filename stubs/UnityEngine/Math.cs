@@ -66,6 +66,7 @@ namespace UnityEngine
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
 		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
@@ -87,7 +88,7 @@ namespace UnityEngine
 			{
 				if (dot > 0f) return Lerp(a, b, t);
 				// Opposite directions: turn about an axis at right angles to a, level where a is not upright.
-				side = Mathf.Abs(na.y) < 0.99f ? new Vector3(na.z, 0f, -na.x) : new Vector3(1f, 0f, 0f) - na * na.x;
+				side = Mathf.Abs(na.y) < 0.99f ? new Vector3(na.z, 0f, -na.x) : Vector3.right - na * na.x;
 			}
 			double angle = Math.Acos(dot) * t;
 			Vector3 direction = na * (float)Math.Cos(angle) + side * ((float)Math.Sin(angle) / side.magnitude);
@@ -136,7 +137,7 @@ namespace UnityEngine
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		/// <summary>Degrees about z, then x, then y, as Unity turns them.</summary>
-		public static Quaternion Euler(float x, float y, float z) { return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, Vector3.forward); }
+		public static Quaternion Euler(float x, float y, float z) { return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward); }
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
@@ -164,10 +165,8 @@ namespace UnityEngine
 		{
 			t = Mathf.Clamp01(t);
 			float sign = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0f ? -1f : 1f;
-			Quaternion q = new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
-				a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t);
-			float length = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
+			return Normalized(new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
+				a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t));
 		}
 
 		/// <summary>A turn of angle degrees about axis.</summary>
@@ -185,7 +184,7 @@ namespace UnityEngine
 			if (length < 1e-6f) return identity;
 			float yaw = (float)(Math.Atan2(forward.x, forward.z) * 180.0 / Math.PI);
 			float pitch = (float)(-Math.Asin(Mathf.Clamp(forward.y / length, -1f, 1f)) * 180.0 / Math.PI);
-			return AngleAxis(yaw, Vector3.up) * AngleAxis(pitch, new Vector3(1f, 0f, 0f));
+			return AngleAxis(yaw, Vector3.up) * AngleAxis(pitch, Vector3.right);
 		}
 
 		/// <summary>From a to b by t along the shorter arc.</summary>
@@ -206,9 +205,13 @@ namespace UnityEngine
 				wa = (float)(Math.Sin((1f - t) * angle) / sin);
 				wb = (float)(Math.Sin(t * angle) / sin);
 			}
-			Quaternion q = new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w);
-			float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
+			return Normalized(new Quaternion(wa * a.x + wb * b.x, wa * a.y + wb * b.y, wa * a.z + wb * b.z, wa * a.w + wb * b.w));
+		}
+
+		private static Quaternion Normalized(Quaternion q)
+		{
+			float length = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
