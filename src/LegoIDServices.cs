@@ -247,6 +247,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
     private void OnAuthenticationComplete()
     {
+        VerifyPendingServices();
     }
 
     // Request Actions
@@ -868,7 +869,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
     /// <summary>
     /// Only TOKEN and DEPOSIT failures act. Each reports a failed transfer and replaces the queue,
-    /// dropping every pending request.
+    /// dropping every pending request. Any other failed request is dropped and the next one sent.
     /// </summary>
     private void OnRequestFailed(string errorMsg)
     {
@@ -920,6 +921,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             if (servicesQueue.Count > 0)
             {
                 servicesQueue.RemoveAt(0);
+                CallNextService();
             }
         }
     }
@@ -930,7 +932,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         // queue them again. CreateText replaces any existing file.
         if (Input.GetKeyDown(KeyCode.Escape) && servicesQueue.Count > 0)
         {
-            FileInfo servicesFileInfo = new FileInfo(Application.persistentDataPath + "\\services.txt");
+            FileInfo servicesFileInfo = new FileInfo(Path.Combine(Application.persistentDataPath, "services.txt"));
             StreamWriter sw = servicesFileInfo.CreateText();
 
             // Store the services that couldn't make it, for later requests
@@ -958,7 +960,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     /// </summary>
     void VerifyPendingServices()
     {
-        string path = Application.persistentDataPath + "\\services.txt";
+        string path = Path.Combine(Application.persistentDataPath, "services.txt");
         LegoService lostService;
         string file = string.Empty;
 

@@ -220,16 +220,16 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
-	public void AnUnansweredRequestIsSavedOnEscapeAndFailsAfterTenSeconds()
+	public void AnUnansweredRequestIsSavedOnEscapeFailsAfterTenSecondsAndIsSentAfterTheNextSignIn()
 	{
 		User user = DepositScene(120);
 		m_server.Hold();
 		Click("Deposit");
 		Host.PressKey(KeyCode.Escape);
 		Host.Frame();
-		string saved = Host.persistentDataPath + "\\services.txt";
+		string saved = Path.Combine(Host.persistentDataPath, "services.txt");
 		Assert.Equal(user.userId + ";token-get/" + user.userId + ";currency-deposit;120/", File.ReadAllText(saved));
-		File.Delete(saved);
+		File.AppendAllText(saved, "other;currency-withdraw;5/");
 
 		Host.RunSeconds(9.5f);
 		Assert.Null(GameObject.Find("TransferPopup"));
@@ -240,6 +240,12 @@ public class OnlineTests : GameTest
 		Thread.Sleep(200);
 		Host.RunFrames(5);
 		Assert.Equal(0, Count("POST " + GameServer.SERVICES + "currency.svc/deposit"));
+
+		LEGOIDFacade.Instance.LogIn();
+		Wait(() => m_server.Balance("player") == 120);
+		string left = File.ReadAllText(saved);
+		Assert.DoesNotContain(user.userId, left);
+		Assert.Contains("other;currency-withdraw;5/", left);
 	}
 
 	[Fact]
@@ -248,6 +254,7 @@ public class OnlineTests : GameTest
 		User user = DepositScene(100);
 		m_services.Deposit();
 		m_services.Withdraw(30);
+		m_services.Withdraw(500);
 		LegoAPI.instance.CurrencyBalance();
 		LegoAPI.instance.APIReady();
 		user.SaveUserState();
@@ -255,7 +262,7 @@ public class OnlineTests : GameTest
 		Wait(() => m_server.HighScore("player", "Racer") == 500);
 
 		string[] expected = { "GET token.svc/get", "POST currency.svc/deposit/100/", "GET token.svc/get", "POST currency.svc/withdraw/30/",
-			"GET currency.svc/balance", "GET state.svc/get", "POST state.svc/put", "GET token.svc/get", "POST highscore.svc/save/Racer/500/" };
+			"GET token.svc/get", "POST currency.svc/withdraw/500/", "GET currency.svc/balance", "GET state.svc/get", "POST state.svc/put", "GET token.svc/get", "POST highscore.svc/save/Racer/500/" };
 		string[] sent = m_server.requests.Where(r => r.Contains(GameServer.SERVICES)).Select(r => r.Replace(GameServer.SERVICES, "")).ToArray();
 		Assert.Equal(expected.Length, sent.Length);
 		for (int i = 0; i < expected.Length; i++) Assert.StartsWith(expected[i], sent[i]);
