@@ -14,7 +14,7 @@ public class BikeShiftingGameController : MinigameController
     
     public override JobType type
     {
-        get { return JobType.Swamp; }
+        get { return JobType.DragRace; }
     }
     
     Runner player;

@@ -7,15 +7,19 @@ public static class MathUtil
 {
 	/// <summary>
 	/// The point of the view nearest to where the world point shows, z 0. A point behind the camera
-	/// is mirrored back, so it lands on the edge on its side.
+	/// is mirrored back, then pushed out from the centre to the edge on its side; one straight
+	/// behind goes to the bottom edge.
 	/// </summary>
 	public static Vector3 ClosestPointInViewport(Vector3 position)
 	{
 		Vector3 viewport = Camera.main.WorldToViewportPoint(position);
 		if (viewport.z < 0)
 		{
-			viewport.x = 1 - viewport.x;
-			viewport.y = 1 - viewport.y;
+			Vector2 offset = new Vector2(0.5f - viewport.x, 0.5f - viewport.y);
+			float larger = Mathf.Max(Mathf.Abs(offset.x), Mathf.Abs(offset.y));
+			offset = larger > 0 ? offset * (0.5f / larger) : new Vector2(0, -0.5f);
+			viewport.x = 0.5f + offset.x;
+			viewport.y = 0.5f + offset.y;
 		}
 		return new Vector3(Mathf.Clamp01(viewport.x), Mathf.Clamp01(viewport.y), 0);
 	}

@@ -20,6 +20,7 @@ public class MinifigFactory : SingletonBehaviour<MinifigFactory>
 		{
 			SingletonBehaviour<User>.instance.SetMinifigUnlocked(expression.ToString().Split('_')[0], true);
 		}
+		SingletonBehaviour<User>.instance.Save();
 	}
 
 	/// <summary>

@@ -90,7 +90,7 @@ public class RacerAudio : MonoBehaviour {
 			AudioManager.instance.Play(gameObject, "PlayerCrashed", "Sfx_Player_HardSkid");
 			break;
 		case Audio.OpponentSkidmark:
-			AudioManager.instance.Play(gameObject, "AICrashed", "Sfx_Opponent_HardSkid");
+			AudioManager.instance.Play(m_enemy, "AICrashed", "Sfx_Opponent_HardSkid");
 			break;
 		case Audio.Skidmark:
 			AudioManager.instance.Stop(gameObject, "PlayerCrashed");

@@ -1,3 +1,5 @@
+using System.Collections;
+
 /// <summary>
 /// The thief raid's controller: it counts the thieves announced ("CreateEnemy") and those caught
 /// ("CatchEnemy"), and wins the level once every thief is caught.
@@ -36,8 +38,15 @@ public class ThiefRaidGameController : MinigameController
 		m_caught++;
 		if (m_caught == m_thieves)
 		{
-			Messenger<bool>.Broadcast("CompleteLevel", true, MessengerMode.DONT_REQUIRE_LISTENER);
+			StartCoroutine(CompleteLevel());
 		}
+	}
+
+	/// <summary>A frame after the last catch, so that thief's catch sequence still runs.</summary>
+	private IEnumerator CompleteLevel()
+	{
+		yield return null;
+		Messenger<bool>.Broadcast("CompleteLevel", true, MessengerMode.DONT_REQUIRE_LISTENER);
 	}
 
 	protected override void Teardown()

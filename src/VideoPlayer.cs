@@ -129,7 +129,8 @@ public class VideoPlayer : MonoBehaviour
     private string GetVideoNameSuffix()
     {
         // A name without an underscore is its own suffix: "Intro" broadcasts "CompleteIntro".
-        return videoName.Substring(videoName.IndexOf('_') + 1);
+        string[] _strs = videoName.Split('_');
+        return _strs.Length > 1 ? _strs[1] : videoName;
     }
 
     IEnumerator PlayVideoCoroutine(string videoPath)

@@ -214,6 +214,8 @@ public class AudioTests : GameTest
 		Messenger<RacerAudio.Audio, string>.Broadcast("Audio", RacerAudio.Audio.PlayerSkidmark, null);
 		Assert.True(Playing(race, "PlayerCrashed", "Sfx_Player_HardSkid"));
 		Assert.False(Audio.isPlaying(race, "Skidmark"));
+		Messenger<RacerAudio.Audio, string>.Broadcast("Audio", RacerAudio.Audio.OpponentSkidmark, null);
+		Assert.True(Playing(enemy, "AICrashed", "Sfx_Opponent_HardSkid"));
 
 		Messenger.Broadcast("BeginOutro");
 		Assert.True(Silent(player, enemy, drag, race));

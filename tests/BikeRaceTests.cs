@@ -119,13 +119,18 @@ public class BikeRaceTests : GameTest
 		// Both over the line in one frame: the player is looked at first.
 		LoadRace(1f);
 		bool? result = null;
+		JobType job = JobType.None;
 		Callback<bool> complete = win => result = win;
+		Callback<JobType, bool> minigame = (type, win) => job = type;
 		Messenger<bool>.AddListener("CompleteLevel", complete);
+		Messenger<JobType, bool>.AddListener("CompleteMinigame", minigame);
 		Host.RunSeconds(3.5f);
 		foreach (Runner runner in Object.FindObjectsOfType<Runner>()) runner.trackDistance = 1000f;
 		Host.RunSeconds(2.1f);
 		Messenger<bool>.RemoveListener("CompleteLevel", complete);
+		Messenger<JobType, bool>.RemoveListener("CompleteMinigame", minigame);
 		Assert.True(result);
+		Assert.Equal(JobType.DragRace, job);
 	}
 
 	[Fact]

@@ -80,10 +80,15 @@ public class CameraTests : GameTest
 		Near(new Vector3(1280 - 40, 360, 0), indicator.transform.localPosition);
 		Near(new Vector3(-1, 0, 0), indicator.arrow.localRotation * Vector3.up);
 
-		// Behind the camera on the left, it shows on the left edge.
+		// Behind the camera on the left, it shows on the left edge; straight behind, on the bottom edge.
 		target.transform.position = new Vector3(-10, 0, -10);
 		Host.Frame();
 		Near(new Vector3(1, 0, 0), indicator.arrow.localRotation * Vector3.up);
+		Assert.Equal(50f, indicator.transform.localPosition.x, 3);
+		Assert.Equal(360f, indicator.transform.localPosition.y, 3);
+		target.transform.position = new Vector3(0, 0, -10);
+		Host.Frame();
+		Near(new Vector3(640, 44, 0), indicator.transform.localPosition);
 		Vector3 shown = indicator.transform.localPosition;
 
 		// In view, or farther than distance, the marker keeps its last placement.

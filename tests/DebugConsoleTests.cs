@@ -52,6 +52,8 @@ public class DebugConsoleTests : GameTest
 		Assert.True(AllVehiclesUnlocked());
 		Assert.True(GameController.CinematicUIEnabled);
 		Assert.True(GameController.NativeResolutionEnabled);
+		LoadScene("City", () => { });
+		Assert.True(User.instance.GetMinifigUnlocked("Pilot"));
 
 		// Only the exact text "true" sets a flag.
 		console.Submit("ui.cinematics.enabled True");

@@ -166,14 +166,9 @@ public class ThiefRaidTests : GameTest
 		Assert.Empty(m_heard);
 		Object.DestroyImmediate(GameObject.Find("CatchSequence(Clone)"));
 		thieves[1].SendMessage("OnCatch");
+		Assert.NotNull(GameObject.Find("CatchSequence(Clone)"));
+		Host.Frame();
 		Assert.Equal(new[] { "Raid True" }, m_heard);
-
-		// Caught after the level completed: no catch sequence, the thief leaves after 4 s.
-		Assert.Null(GameObject.Find("CatchSequence(Clone)"));
-		Host.RunSeconds(3.9f);
-		Assert.True(thieves[1] != null);
-		Host.RunSeconds(0.2f);
-		Assert.True(thieves[1] == null);
 	}
 
 	[Fact]

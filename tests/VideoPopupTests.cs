@@ -96,13 +96,15 @@ public class VideoPopupTests : GameTest
 	}
 
 	[Fact]
-	public void AVideoNameWithoutUnderscoreCompletesAsItself()
+	public void AVideoCompletesAsTheWordAfterItsFirstUnderscoreOrAsItsWholeName()
 	{
 		GameObject popup;
 		VideoScene(false, out popup);
 		Messenger<string>.Broadcast("InitVideo", "Intro");
 		Host.RunFrames(3);
-		Assert.Equal(new[] { "CompleteIntro" }, m_heard);
+		Messenger<string>.Broadcast("InitVideo", "Swamp_Intro_HD");
+		Host.RunFrames(3);
+		Assert.Equal(new[] { "CompleteIntro", "CompleteIntro" }, m_heard);
 	}
 
 	[Fact]
