@@ -33,11 +33,8 @@ public static class Program
 				break;
 			case "console":
 				GUIConsole console = UnityEngine.Object.FindObjectOfType<GUIConsole>();
-				if (console == null) Console.WriteLine("The debug console is off");
+				if (console == null || !console.enabled) Console.WriteLine("The debug console is off");
 				else console.Submit(argument);
-				break;
-			case "gui":
-				Host.PressButton(argument);
 				break;
 			case "wait":
 				Host.RunSeconds(float.Parse(argument, CultureInfo.InvariantCulture));

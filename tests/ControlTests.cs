@@ -121,6 +121,8 @@ public class ControlTests : GameTest
 	{
 		LoadJob("Chase_Mobile", JobType.Police);
 		EasyJoystick stick = Stick(150f);
+		InputManager input = GameObject.Find("Input").GetComponent<InputManager>();
+		input.enabled = false;
 		SwapControls car = Vehicle<PhysicsVehicleAccelerometerInput>().gameObject.AddComponent<SwapControls>();
 		SwapControlsDriveIntro intro = Vehicle<SwapControlsDriveIntro>();
 		car.key = intro.key = PlayerPrefSaveKeys.ACCELEROMETER_POLICE;
@@ -132,7 +134,7 @@ public class ControlTests : GameTest
 		Assert.NotNull(Hint("Accel/AccelerometerImage").atlas);
 
 		Messenger.Broadcast("ApplyControlChanges");
-		Assert.True(tilt.enabled && Object.FindObjectOfType<InputManager>().useAccelerometer);
+		Assert.True(tilt.enabled && input.enabled && input.useAccelerometer);
 		Assert.False(stick.enable);
 		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 		Assert.False(introTilt.enabled || intro.joystick.enabled);
@@ -140,7 +142,7 @@ public class ControlTests : GameTest
 		Click("Controls");
 		Assert.Equal(0, PlayerPrefs.GetInt("ACCELEROMETER_POLICE", 1));
 		Assert.True(Shown("Touch") && !Shown("Accel"));
-		Assert.False(tilt.enabled || Object.FindObjectOfType<InputManager>().useAccelerometer);
+		Assert.False(tilt.enabled || input.useAccelerometer);
 		Assert.True(stick.enable);
 		Messenger<bool>.Broadcast("PauseMenu", true);
 		Assert.False(stick.enable);

@@ -118,9 +118,13 @@ public class DistrictTests : GameTest
 		Assert.False(GameObject.Find("NC01/UI/UILocked/Unlockable/LiteVersion").GetComponent<UISprite>().enabled);
 		Assert.True(nc01.lockRoot.activeSelf && !nc01.activeRoot.activeSelf);
 
-		Click("NC01/UI/Buy");
-		Host.RunFrames(3);
+		string log = Log(() =>
+		{
+			Click("NC01/UI/Buy");
+			Host.RunFrames(3);
+		});
 
+		Assert.DoesNotContain("has no receiver", log);
 		Assert.Equal(1000, User.instance.GetStuds());
 		Assert.True(Object.FindObjectOfType<CityAudio>().GetComponent<AudioSource>().isPlaying);
 		Assert.True(nc01.unlocked && nc01.activeRoot.activeSelf && !nc01.lockRoot.activeSelf);

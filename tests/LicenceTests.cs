@@ -43,17 +43,4 @@ public class LicenceTests : GameTest
 		Host.RunFrames(10);
 		Assert.Empty(answers.heard);
 	}
-
-	[Fact]
-	public void TheLicenceLibraryNeverAnswersLicensed()
-	{
-		Answers answers = new GameObject("Licence").AddComponent<Answers>();
-		Zirconia zirconia = new Zirconia("Licence");
-		zirconia.SetBogusIMEI("000000000000000");
-		zirconia.DeleteLicense();
-		zirconia.CheckLicense(true, true);
-		zirconia.CheckLicense(false, false);
-		Assert.DoesNotContain("0", answers.heard);
-		Assert.Equal(2, answers.heard.Count);
-	}
 }

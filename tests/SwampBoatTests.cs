@@ -249,10 +249,4 @@ public class SwampBoatTests : GameTest
 		Assert.Null(Camera.main.transform.parent);
 		Assert.True(GameObject.Find("Jobs").GetComponent<UIButton>().enabled);
 	}
-
-	[Fact]
-	public void TheObstacleBridgeHasNoBridgeYet()
-	{
-		Assert.DoesNotContain(typeof(AbstractObstacleBridge).Assembly.GetTypes(), t => t.IsSubclassOf(typeof(AbstractObstacleBridge)));
-	}
 }

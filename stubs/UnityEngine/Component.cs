@@ -59,10 +59,14 @@ namespace UnityEngine
 			owner.BroadcastMessage(methodName, value, options);
 		}
 
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
+
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			owner.SendMessageUpwards(methodName, value, options);
 		}
+
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { owner.SendMessageUpwards(methodName, options); }
 	}
 
 	public class Behaviour : Component

@@ -58,7 +58,10 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectOfType(typeof(T)) as T; }
 
-		/// <summary>Active scene objects only, as Unity finds them, in an array of the type asked for.</summary>
+		/// <summary>
+		/// What sits on active scene objects, disabled components too, as Unity finds them, in an array
+		/// of the type asked for.
+		/// </summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -67,7 +70,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+					if (type.IsInstanceOfType(c)) found.Add(c);
 			}
 			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
 			found.CopyTo(typed);
