@@ -216,9 +216,9 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
     /// </summary>
     public GameObject[] CreateRailTrailers (int count, Vehicle.Type type, TrainType trainType)
     {
+        if (!m_shuffleListSpecials.ContainsKey(type)) return new GameObject[0];
         List<int> tmpRailTypeList = trainType.GetTemplate ();
         tmpRailTypeList.Shuffle();
-        if (!m_shuffleListSpecials.ContainsKey(type)) return new GameObject[0];
         return CreateFromShuffleList(count, ref m_shuffleListSpecialsIndex, m_shuffleListSpecials [type][tmpRailTypeList[0]], false, true);
     }
 
