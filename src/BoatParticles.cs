@@ -11,6 +11,11 @@ public class BoatParticles : MonoBehaviour
         Messenger<float, float, float>.AddListener("TurnEngineParticles",OnTurn);
     }
 
+    void OnDestroy()
+    {
+        Messenger<float, float, float>.RemoveListener("TurnEngineParticles",OnTurn);
+    }
+
     void OnTurn(float diff, float currentTurn, float lastTurn)
     {
         // Spray shrinks as diff grows; with maxParticles 40 and diff 0.25, each side gets ceil(30)

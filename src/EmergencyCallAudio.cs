@@ -136,8 +136,8 @@ public class EmergencyCallAudio : MonoBehaviour
 
 			// Pitches are set straight to their targets here, so the first frame doesn't glide
 			// from the default.
-			m_audioSourceLow.pitch = 1f - m_rigidbody.velocity.magnitude / 15f;
-			m_audioSourceHi.pitch = m_rigidbody.velocity.magnitude / 15f;
+			m_audioSourceLow.pitch = 1f - Mathf.Clamp01(m_rigidbody.velocity.magnitude / 15f);
+			m_audioSourceHi.pitch = Mathf.Clamp01(m_rigidbody.velocity.magnitude / 15f);
 
             isMusicPlaying = true;
         }
@@ -145,9 +145,9 @@ public class EmergencyCallAudio : MonoBehaviour
 		if (m_update) 
 		{
 			// 15 counts as full speed: at 7.5 speed is 0.5, so both loops aim for a pitch of 0.5.
-			// At rest the low loop aims for 1 and the high loop for 0.
+			// At rest the low loop aims for 1 and the high loop for 0; above 15 they hold at 0 and 1.
 			const float maxSpeed = 15f;
-			float speed = m_rigidbody.velocity.magnitude / maxSpeed;
+			float speed = Mathf.Clamp01(m_rigidbody.velocity.magnitude / maxSpeed);
 
 			m_audioSourceLow.pitch = Mathf.Lerp(m_audioSourceLow.pitch, 1f - speed, Time.deltaTime);
 			m_audioSourceHi.pitch = Mathf.Lerp(m_audioSourceHi.pitch, speed, Time.deltaTime);

@@ -255,7 +255,9 @@ public class Shifting : MonoBehaviour
 		
 		yield return new WaitForSeconds(time);
         
-		m_bonus = 1.0f;
+		// A penalty ends the bonus; a perfect shift's bonus lasts until the next shift.
+		if (time > 0)
+			m_bonus = 1.0f;
 		m_onshift = false;
 	}
 	

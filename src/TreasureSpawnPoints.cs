@@ -197,8 +197,8 @@ public class TreasureSpawnPoints : MonoBehaviour
 				// Hacemos Shuffle a la lista que contiene los TreasureType "disponibles".
 				availables.Shuffle();
 				
-				// A point with no allowed type places nothing and stays in the list, so that
-				// iteration adds no chest.
+				// A point with no allowed type places nothing: it leaves the list and the iteration
+				// is taken again.
 				if(availables.Count > 0)
 				{
 					// Creamo un nuevo GameObject tipo Tesoro en base al primer elemento del la lista ya dispatchada de TreasureType.
@@ -209,6 +209,8 @@ public class TreasureSpawnPoints : MonoBehaviour
 				}
 				else
 				{
+					m_spawnPoints.RemoveAt(0);
+					a--;
 				}
 			}
 		}

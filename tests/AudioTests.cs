@@ -152,6 +152,9 @@ public class AudioTests : GameTest
 		Host.Frame();
 		Assert.Equal(0.5f, Source(police, "Skidmark").volume, 3);
 		Assert.Equal(0.5f, Source(emergency, "Skidmark").volume, 3);
+		body.velocity = new Vector3(30f, 0f, 0f);
+		Host.RunSeconds(1f);
+		Assert.True(Source(emergency, "EngineLow").pitch >= 0f);
 		Assert.False(Audio.isPlaying(police, "TimerWarnning"));
 		timer.remaining = 10f;
 		Host.Frame();

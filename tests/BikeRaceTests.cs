@@ -140,7 +140,7 @@ public class BikeRaceTests : GameTest
 		Assert.Equal(1, (int)s.Shift);
 
 		// Gear 1 (goal 6.5): the window opens a second after the start, right at the goal: Perfect.
-		// The clock stops one frame; the 5 % bonus ends with it.
+		// The clock stops one frame, then runs 5 % faster through the gear.
 		Host.RunSeconds(0.9f);
 		Assert.False(s.EnableShift);
 		Assert.Equal(Shifting.ShiftingState.Perfect, RunTo(s, 6.5f));
@@ -150,7 +150,7 @@ public class BikeRaceTests : GameTest
 		Host.Frame();
 		Assert.Equal(0f, s.CurrentTime);
 		Host.Frame();
-		Assert.Equal(Time.fixedDeltaTime, s.CurrentTime, 5);
+		Assert.Equal(Time.fixedDeltaTime * 1.05f, s.CurrentTime, 5);
 
 		// Gear 2 (goal 7.5): half a bounds below: Good.
 		Assert.Equal(Shifting.ShiftingState.Good, RunTo(s, 7.05f));

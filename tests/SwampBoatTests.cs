@@ -150,6 +150,10 @@ public class SwampBoatTests : GameTest
 		Assert.True(!spray.particlesLeft.isPlaying && spray.particlesRight.isPlaying);
 		Messenger<float, float, float>.Broadcast("TurnEngineParticles", 0.5f, 0.5f, 0.5f);
 		Assert.False(spray.particlesLeft.isPlaying || spray.particlesRight.isPlaying);
+		Object.Destroy(spray.gameObject);
+		Host.Frame();
+		Messenger<float, float, float>.Broadcast("TurnEngineParticles", 0.25f, 0.5f, 0.5f, MessengerMode.DONT_REQUIRE_LISTENER);
+		Assert.False(spray.particlesLeft.isPlaying);
 
 		GameObject airboat = new GameObject("Airboat");
 		Rigidbody body = airboat.AddComponent<Rigidbody>();

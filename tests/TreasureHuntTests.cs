@@ -305,6 +305,13 @@ public class TreasureHuntTests : GameTest
 		Assert.Empty(Object.FindObjectsOfType<Treasure>());
 		Assert.Empty(Object.FindObjectsOfType<TreasureSpawnPoint>());
 		Assert.Equal("0/1", GameObject.Find("Counter/Label").GetComponent<UILabel>().text);
+
+		// A drawn point without a type is passed over, so every chest is still placed.
+		for (int i = 0; i < 10; i++)
+		{
+			LoadTreasureHunt(1000f, 0, TreasureType.WhaleSkeleton, TreasureType.ChestHideout);
+			Assert.Equal(2, Object.FindObjectsOfType<Treasure>().Length);
+		}
 	}
 
 	[Fact]
