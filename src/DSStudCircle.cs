@@ -4,14 +4,14 @@ public class DSStudCircle : MonoBehaviour {
 		
 	
 	/// <summary>
-	/// On player entry, every child gets AutoCollect and its collider turned on, and each new entry
-	/// adds another AutoCollect. The circle destroys itself on any trigger entry once it has no
-	/// children left.
+	/// On player entry, every child gets AutoCollect, once, and its collider turned on. The circle
+	/// destroys itself on any trigger entry once it has no children left.
 	/// </summary>
 	void OnTriggerEnter (Collider c) {
 		if(c.tag == "Player"){
 			for(int i = 0 ; i < transform.childCount ; i++){
-				transform.GetChild(i).gameObject.AddComponent<AutoCollect>();
+				if(!transform.GetChild(i).GetComponent<AutoCollect>())
+					transform.GetChild(i).gameObject.AddComponent<AutoCollect>();
 				transform.GetChild(i).collider.enabled = true;
 			}
 			

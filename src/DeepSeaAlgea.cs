@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Calls OnSlowDown with MaxSpeed × speedMultiplier (half by default), renewed every physics step
-/// while the sub stays inside. The first submarine to enter is cached. Any collider leaving clears
-/// it, which stops the renewal until the next entry.
+/// while the sub stays inside. The first submarine to enter is cached. That submarine leaving
+/// clears it, which stops the renewal until the next entry.
 /// </summary>
 public class DeepSeaAlgea : MonoBehaviour 
 {	
@@ -35,6 +35,7 @@ public class DeepSeaAlgea : MonoBehaviour
 	
 	private void OnTriggerExit(Collider c)
 	{
-		m_physicSubmarine = null;
+		if(c.GetComponent<PhysicSubmarine>() == m_physicSubmarine)
+			m_physicSubmarine = null;
 	}
 }

@@ -29,7 +29,6 @@ public class DragRaceAudio : MonoBehaviour
 
 	private bool m_pitchPlayer;
 	private bool m_pitchEnemy;
-	private float m_time;
 	private float duration = 1f;
 
     private bool isMusicPlaying;
@@ -230,15 +229,15 @@ public class DragRaceAudio : MonoBehaviour
 		}
 		
 		// The wobble lasts duration seconds, 1 by default, counted in frame time.
-		m_time = 0f;
+		float time = 0f;
 
-		while(m_time < duration)
+		while(time < duration)
 		{
-			m_time += Time.deltaTime;
+			time += Time.deltaTime;
 			// The target pitch swings between 1 and 1.5 (PingPong over 0.5 at 25 times game time).
-			// The Lerp factor m_time grows from 0 to 1, so the pitch follows the target more
+			// The Lerp factor time grows from 0 to 1, so the pitch follows the target more
 			// closely as the wobble ends.
-			source.pitch = Mathf.Lerp(source.pitch,1f + Mathf.PingPong(Time.time*25, 0.5f),m_time);
+			source.pitch = Mathf.Lerp(source.pitch,1f + Mathf.PingPong(Time.time*25, 0.5f),time);
 			yield return 0;
 		}
 

@@ -143,17 +143,17 @@ public class PoliceChaseAudio : MonoBehaviour
             
             // Initial pitch is speed over 15, so the two always sum to 1. At 6 units/s, low is 0.6
             // and high is 0.4.
-            m_audioSourceLow.pitch = 1.0f - m_rigidbody.velocity.magnitude / 15.0f;
-            m_audioSourceHi.pitch = m_rigidbody.velocity.magnitude / 15.0f;
+            m_audioSourceLow.pitch = 1.0f - Mathf.Clamp01(m_rigidbody.velocity.magnitude / 15.0f);
+            m_audioSourceHi.pitch = Mathf.Clamp01(m_rigidbody.velocity.magnitude / 15.0f);
 
             isMusicPlaying = true;
         }
 
         if(m_update)
     	{
-            // The target is speed over 20. At 10 units/s both aim at 0.5; above 20 the low target
-            // drops below zero.
-            float currentPitch = m_rigidbody.velocity.magnitude / 20.0f;
+            // The target is speed over 20. At 10 units/s both aim at 0.5; above 20 they hold at 0
+            // and 1.
+            float currentPitch = Mathf.Clamp01(m_rigidbody.velocity.magnitude / 20.0f);
 
             // Lerp by deltaTime closes about 1/60 of the gap per frame at 60 fps, so pitch follows
             // speed changes over a few seconds.

@@ -21,6 +21,7 @@ public class SwampRubberModifier : MonoBehaviour
 		if(other.gameObject==target)
 		{
 			m_mov=runner.GetComponent<Movement>();
+			StopCoroutine("Boost");
 			StartCoroutine("Boost");
 		}
 	}
