@@ -377,10 +377,9 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
         List<GameObject> ret = new List<GameObject> ();
         while (count > 0) 
         {
-            int left = count;
             for (int i = 0; i < list[railTypeList[0]].Count && count > 0; i++ ) 
             {
-                if (m_shuffleListSpecials [Vehicle.Type.RailTrailer] [railTypeList [0]].Count > 0) 
+                if (list [railTypeList [0]].Count > 0) 
                 {
                     GameObject tmpVehicle = Create (list [railTypeList [0]] [i], driver);
                     if (null != tmpVehicle) 
@@ -390,8 +389,6 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
                     count--;
                 }
 			}
-            // No trailers of this kind: nothing more can be made.
-            if (left == count) break;
 
             index = 0;
             railTypeList.Shuffle();

@@ -194,6 +194,7 @@ public class VehicleTests : GameTest
 		Assert.Equal(new[] { "SedanCar", "Taxi" }, Names(factory.CreateGenericRandom(3, Vehicle.Type.Land)));
 
 		Assert.Equal(new[] { "PassengerLocomotive" }, Names(factory.CreateTrain(1, Vehicle.Type.Rail, TrainType.Passenger_A)));
+		Assert.Equal(new[] { "PassengerLocomotive", "PassengerLocomotive" }, Names(factory.CreateTrain(2, Vehicle.Type.Rail, TrainType.Passenger_B)));
 		Assert.Equal(new[] { "PassengerCar", "PassengerCar" }, Names(factory.CreateRailTrailers(2, Vehicle.Type.RailTrailer, TrainType.Passenger_A)));
 		GameObject[] end = factory.CreateTrainEnd(Vehicle.Type.RailTrailerEnd, TrainType.Passenger_A);
 		Assert.Equal(new[] { "PassengerEndCar" }, Names(end));
@@ -209,7 +210,7 @@ public class VehicleTests : GameTest
 		Assert.Empty(factory.CreateRandom(Vehicle.Type.Extra));
 		Assert.Empty(factory.CreateRandom(3, Vehicle.Type.Snow));
 		Assert.Empty(factory.CreateTrain(2, Vehicle.Type.Rail, TrainType.Freigth_A));
-		Assert.Empty(factory.CreateTrain(2, Vehicle.Type.Rail, TrainType.Passenger_B));
+		Assert.Empty(factory.CreateRailTrailers(2, Vehicle.Type.Extra, TrainType.Passenger_A));
 		Assert.Empty(factory.CreateLandTrailers(2, Vehicle.Type.LandTrailer, LandTrailerType.Vehicle_B));
 		Assert.Empty(factory.CreateLandTrailers(2, Vehicle.Type.Extra, LandTrailerType.Vehicle_A));
 		Assert.Equal(new[] { "PoliceCar", "PoliceCar" }, Names(factory.CreateRailTrailersGame(2, new[] { "PoliceCar", "PoliceCar" }, true)));
