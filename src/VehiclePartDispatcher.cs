@@ -47,11 +47,12 @@ public class VehiclePartDispatcher : MonoBehaviour {
 
     public bool Dispatch(VehicleType type)
     {
-        // Outside these two tutorial stages, the all-parts and empty-list checks are skipped.
+        if (open.Count <= 0) return false;
+
+        // Outside these two tutorial stages, the all-parts check is skipped.
         if(TutorialController.instance.stage == TutorialStage.Completed || TutorialController.instance.stage == TutorialStage.ShowVehicleUnlocked)
         {
             if (VehiclePartController.instance.AllPartsTaken) return false;
-            if (open.Count <= 0) return false;
         }
 
         // pick the spawn farthest from the recently used ones

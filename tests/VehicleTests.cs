@@ -285,6 +285,7 @@ public class VehicleTests : GameTest
 
 		City(TutorialStage.Construction);
 		Assert.True(Object.FindObjectOfType<VehiclePartDispatcher>().Dispatch(VehicleType.Police));
+		Assert.False(new GameObject("Empty").AddComponent<VehiclePartDispatcher>().Dispatch(VehicleType.Police));
 	}
 
 	private static GameObject Menu(string name)
