@@ -128,8 +128,9 @@ public class CharacterMovement : MonoBehaviour
 		
 		if (!animationGrounded)
 		{
-			// Each airborne frame starts another OnFalling, and each one broadcasts when the
-			// character lands.
+			// Each airborne frame starts OnFalling again in place of the last one, so one
+			// broadcast comes when the character lands.
+			StopCoroutine("OnFalling");
 			StartCoroutine("OnFalling");
 		}
 		animator.SetBool("falling", !animationGrounded);

@@ -111,6 +111,9 @@ public class ThiefRaidTests : GameTest
 		Stick(250f, 150f, TouchPhase.Ended);
 		Assert.False(Heard("Running", "Sfx_minifig_running_4"));
 
+		int landings = 0;
+		Callback<ThiefRaidAudio.AudioEnum, string> landed = (a, s) => landings += a == ThiefRaidAudio.AudioEnum.MissingADive ? 1 : 0;
+		Messenger<ThiefRaidAudio.AudioEnum, string>.AddListener("Audio", landed);
 		Host.HoldKey(KeyCode.Space);
 		Host.Frame();
 		Host.HoldKey(KeyCode.Space, false);
@@ -118,9 +121,11 @@ public class ThiefRaidTests : GameTest
 		Host.RunSeconds(0.3f);
 		Assert.True(Model.GetBool("falling") && Player.transform.position.y > 0.5f);
 		Host.RunSeconds(1f);
+		Messenger<ThiefRaidAudio.AudioEnum, string>.RemoveListener("Audio", landed);
 		Assert.False(Model.GetBool("falling"));
 		Assert.Equal(0f, Player.transform.position.y, 3);
 		Assert.True(Heard("Event", "Sfx_missing_a_dive"));
+		Assert.Equal(1, landings);
 
 		Player.SendMessage("OnSetMovementEnabled", false);
 		Vector3 stopped = Player.transform.position;
