@@ -30,12 +30,12 @@ public class PhysicsVehicleVirtualJoystickInput : PhysicsVehicleComponent {
 		// so a 100 px drag reads 0.5.
 		float limit = Screen.width * threshold;
 		
-		if (Input.touchCount < 1) return;
+		bool touched = Input.touchCount > 0;
 		
 		// Only the first touch steers.
-		Touch touch = Input.GetTouch(0);
+		Touch touch = touched ? Input.GetTouch(0) : new Touch();
 		
-		if (touch.phase == TouchPhase.Began)
+		if (touched && touch.phase == TouchPhase.Began)
 		{
 			origin = touch.position;
 			// The origin is kept at least limit from each screen edge, so full deflection fits
@@ -43,7 +43,8 @@ public class PhysicsVehicleVirtualJoystickInput : PhysicsVehicleComponent {
 			origin.x = Mathf.Clamp(origin.x, limit, Screen.width - limit);
 		}
 		
-		if (touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended)
+		// With no touch the joystick reads as released.
+		if (touched && touch.phase != TouchPhase.Canceled && touch.phase != TouchPhase.Ended)
 		{
 			Vector3 position = touch.position;
 			joystickValue.x = Mathf.Clamp((position.x - origin.x) / limit, -1, 1);

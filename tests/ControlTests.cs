@@ -189,6 +189,11 @@ public class ControlTests : GameTest
 		Assert.Equal(0.5f, Steering(mobile), 3);
 		Touch(768f, TouchPhase.Ended);
 		Assert.Equal(0f, Steering(drag));
+		// A touch gone without an Ended seen by a physics step releases the drag too.
+		Touch(768f, TouchPhase.Moved);
+		Host.Touch();
+		Host.Frame();
+		Assert.False(drag.dragging || Steering(drag) != 0f);
 	}
 
 	[Fact]
