@@ -63,11 +63,11 @@ public class SwapControls : MonoBehaviour {
 						if(m_accelerometer)
 						{
 							m_accelerometer.enabled = _accelerometer = false;
-                            m_input.useAccelerometer = false;
+                            if (m_input) m_input.useAccelerometer = false;
 						}
 						else if(m_touch)
 						{
-                            m_input.useTouchControls = false;
+                            if (m_input) m_input.useTouchControls = false;
 							m_touch.enabled = false;
 						}
 						
@@ -105,11 +105,11 @@ public class SwapControls : MonoBehaviour {
 						if(m_accelerometer)
 						{
 							m_accelerometer.enabled = _accelerometer = true;
-                            m_input.useAccelerometer = true;
+                            if (m_input) m_input.useAccelerometer = true;
 						}
 						else if(m_touch)
 						{
-                            m_input.useTouchControls = true;
+                            if (m_input) m_input.useTouchControls = true;
 							m_touch.enabled = true;
 						}
 

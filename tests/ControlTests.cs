@@ -153,6 +153,13 @@ public class ControlTests : GameTest
 		Messenger.Broadcast("CompleteDriveIntro");
 		Assert.Equal(1, PlayerPrefs.GetInt("ACCELEROMETER_POLICE", 0));
 		Assert.True(introTilt.enabled && intro.joystick.enabled);
+
+		// Without an input manager the controls still switch.
+		Object.DestroyImmediate(input.gameObject);
+		Accelerometer bare = Vehicle<PhysicsVehicleAccelerometerInput>().gameObject.AddComponent<SwapControls>().GetComponent<Accelerometer>();
+		Host.Frame();
+		Messenger.Broadcast("ApplyControlChanges");
+		Assert.True(bare.enabled);
 	}
 
 	[Fact]
