@@ -13,6 +13,10 @@ public class JoystickConfig : MonoBehaviour {
         EasyJoystick.On_JoystickMove += OnJoystickMove;
     }
 
+    void OnDestroy(){
+        EasyJoystick.On_JoystickMove -= OnJoystickMove;
+    }
+
     void OnJoystickMove(MovingJoystick move){
     }
 
