@@ -153,6 +153,13 @@ public class ControlTests : GameTest
 		Messenger.Broadcast("CompleteDriveIntro");
 		Assert.Equal(1, PlayerPrefs.GetInt("ACCELEROMETER_POLICE", 0));
 		Assert.True(introTilt.enabled && intro.joystick.enabled);
+
+		// Without an input manager the controls still switch.
+		Object.DestroyImmediate(input.gameObject);
+		Accelerometer bare = Vehicle<PhysicsVehicleAccelerometerInput>().gameObject.AddComponent<SwapControls>().GetComponent<Accelerometer>();
+		Host.Frame();
+		Messenger.Broadcast("ApplyControlChanges");
+		Assert.True(bare.enabled);
 	}
 
 	[Fact]
@@ -189,6 +196,11 @@ public class ControlTests : GameTest
 		Assert.Equal(0.5f, Steering(mobile), 3);
 		Touch(768f, TouchPhase.Ended);
 		Assert.Equal(0f, Steering(drag));
+		// A touch gone without an Ended seen by a physics step releases the drag too.
+		Touch(768f, TouchPhase.Moved);
+		Host.Touch();
+		Host.Frame();
+		Assert.False(drag.dragging || Steering(drag) != 0f);
 	}
 
 	[Fact]
