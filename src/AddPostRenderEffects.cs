@@ -34,7 +34,8 @@ public class AddPostRenderEffects : MonoBehaviour
 
 	private void DeactivateFilters()
 	{
-		Destroy(gameObject.GetComponent<GrayscaleEffect>());
+		Destroy(gameObject.GetComponent<ScreenOverlay>());
+		Destroy(gameObject.GetComponent<FastBloomCSharp>());
 		Destroy(gameObject.GetComponent<NoiseEffect>());
 
 		m_activated = false;

@@ -184,6 +184,8 @@ public class CameraTests : GameTest
 		look.isActive = false;
 		Host.Frame();
 		Assert.Null(look.GetComponent<NoiseEffect>());
+		Assert.Null(look.GetComponent<ScreenOverlay>());
+		Assert.Null(look.GetComponent<FastBloomCSharp>());
 		look.isActive = true;
 		Host.Frame();
 		Assert.Single(look.GetComponents<NoiseEffect>());
