@@ -230,6 +230,14 @@ public class CameraTests : GameTest
 		Host.Frame();
 		Assert.Null(previous.GetComponent<OnRenderImageForwarder>());
 		Assert.Null(previous.GetComponent<OnPreCullForwarder>());
+
+		// A second transition started on the object ends the running one.
+		fader.StartTransition();
+		Crossfader second = current.gameObject.AddComponent<Crossfader>();
+		second.PreviousCamera = previous;
+		second.StartTransition();
+		Assert.False(fader.TransitionIsStarted);
+		Assert.True(second.TransitionIsStarted);
 	}
 
 	[Fact]

@@ -40,10 +40,10 @@ namespace Eclipse
 
         #region ACTIVE TRANSITIONS ====================================================================================
         /// <summary>
-        /// Keyed by game object. This instance's own dictionary holds at most the transition last
-        /// started through it.
+        /// Keyed by game object and shared by every transition, so each object has at most one
+        /// started transition.
         /// </summary>
-        private Dictionary<GameObject, CameraTransition> _activeTransitions = new Dictionary<GameObject, CameraTransition>();
+        private static Dictionary<GameObject, CameraTransition> _activeTransitions = new Dictionary<GameObject, CameraTransition>();
         #endregion
         
         #region OVERRIDES =============================================================================================
