@@ -93,20 +93,27 @@ namespace Eclipse
             }
             else
             {
-                // The total number of blits always equals _passes: one into rtA, _passes - 2 in
-                // place, and one out to destination. For example, _passes = 4 gives 1 + 2 + 1 = 4
-                // blits.
+                // The total number of blits always equals _passes: one into rtA, _passes - 2 from
+                // rtA into rtB and swapped, and one out to destination. For example, _passes = 4
+                // gives 1 + 2 + 1 = 4 blits.
                 RenderTexture rtA = RenderTexture.GetTemporary(source.width, source.height);
+                RenderTexture rtB = RenderTexture.GetTemporary(source.width, source.height);
 
                 Graphics.Blit(source, rtA, _material);
 
                 for (int i = 2; i < _passes; i++)
-                    Graphics.Blit(rtA, rtA, _material);
+                {
+                    Graphics.Blit(rtA, rtB, _material);
+                    RenderTexture rtSwap = rtA;
+                    rtA = rtB;
+                    rtB = rtSwap;
+                }
 
                 Graphics.Blit(rtA, destination, _material);
-                // The temporary texture must be released on every multi-pass call, or the pool
+                // The temporary textures must be released on every multi-pass call, or the pool
                 // grows each frame.
                 RenderTexture.ReleaseTemporary(rtA);
+                RenderTexture.ReleaseTemporary(rtB);
 
             }
 
