@@ -21,9 +21,9 @@ public class SnapToParent : MonoBehaviour {
 	// Use LateUpdate to ensure the UI sprite is snapped to its movement
 	void LateUpdate () {
 		if(_cam != null){
-			// The result is in viewport units, 0 to 1 across the screen, and is written as a world
-			// position.
-			transform.position = _cam.ScreenToViewportPoint(_cam.WorldToScreenPoint(transform.parent.position));
+			// The sprite goes where the GUI camera shows the parent's screen point in the main
+			// camera, as far in front of the GUI camera as the parent is in front of the main one.
+			transform.position = _cam.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(transform.parent.position));
 		}
 	}
 }

@@ -105,14 +105,17 @@ public class CameraTests : GameTest
 		MainCamera();
 		Camera gui = new GameObject("GuiCamera").AddComponent<Camera>();
 		gui.gameObject.layer = LayerMask.NameToLayer("GUI");
-		gui.rect = new Rect(0.5f, 0, 0.5f, 1);
 		gui.transform.position = new Vector3(0, 0, -10);
 		GameObject parent = new GameObject("Parent");
+		parent.transform.position = new Vector3(2, 1, 10);
 		GameObject sprite = new GameObject("Sprite");
 		sprite.transform.parent = parent.transform;
 		sprite.AddComponent<SnapToParent>();
 		Host.Frame();
-		Near(new Vector3(0.5f, 0.5f, 10), sprite.transform.position);
+		Near(new Vector3(2, 1, 0), sprite.transform.position);
+		parent.transform.position = new Vector3(-3, 2, 10);
+		Host.Frame();
+		Near(new Vector3(-3, 2, 0), sprite.transform.position);
 	}
 
 	private void LoadOcean()
