@@ -273,6 +273,13 @@ public class CameraTests : GameTest
 		OnPreCullForwarder.OnPreCullDelegate cull = (s, e) => heard += "cull ";
 		OnPreRenderForwarder.OnPreRenderDelegate render = (s, e) => heard += "render ";
 		OnRenderImageForwarder.OnRenderImageDelegate image = (s, e) => heard += e.Source.width + "x" + e.Source.height + " " + (e.Destination == null);
+		// Each handler is the object's second one, on a forwarder of its own.
+		OnPreCullForwarder.OnPreCullDelegate firstCull = (s, e) => { };
+		OnPreRenderForwarder.OnPreRenderDelegate firstRender = (s, e) => { };
+		OnRenderImageForwarder.OnRenderImageDelegate firstImage = (s, e) => Graphics.Blit(e.Source, e.Destination);
+		OnPreCullForwarder.Subscribe(camera, firstCull);
+		OnPreRenderForwarder.Subscribe(camera, firstRender);
+		OnRenderImageForwarder.Subscribe(camera, firstImage);
 		OnPreCullForwarder.Subscribe(camera, cull);
 		OnPreRenderForwarder.Subscribe(camera, render);
 		OnRenderImageForwarder.Subscribe(camera, image);
@@ -282,6 +289,11 @@ public class CameraTests : GameTest
 		OnPreCullForwarder.Unsubscribe(camera, cull);
 		OnPreRenderForwarder.Unsubscribe(camera, render);
 		OnRenderImageForwarder.Unsubscribe(camera, image);
+		Host.Frame();
+		Assert.Equal("cull render 1280x720 True", heard);
+		OnPreCullForwarder.Unsubscribe(camera, firstCull);
+		OnPreRenderForwarder.Unsubscribe(camera, firstRender);
+		OnRenderImageForwarder.Unsubscribe(camera, firstImage);
 		Host.Frame();
 		Assert.Null(camera.GetComponent<OnPreCullForwarder>());
 		Assert.Null(camera.GetComponent<OnPreRenderForwarder>());

@@ -15,8 +15,8 @@ namespace Eclipse
         public event OnPreCullDelegate OnPreCullFired;
 
         /// <summary>
-        /// Every call adds a new forwarder component. Unsubscribe removes the handler only from the
-        /// forwarder that GetComponent returns.
+        /// Every call adds a new forwarder component. Unsubscribe removes the handler from every
+        /// forwarder on the object.
         /// </summary>
         public static void Subscribe(GameObject go, OnPreCullDelegate handler)
         {
@@ -32,9 +32,7 @@ namespace Eclipse
         {
             if (go != null && handler != null)
             {
-                var forwarder = go.GetComponent<OnPreCullForwarder>();
-
-                if (forwarder != null)
+                foreach (var forwarder in go.GetComponents<OnPreCullForwarder>())
                 {
                     forwarder.OnPreCullFired -= handler;
                 }

@@ -15,8 +15,8 @@ namespace Eclipse
         public event OnPreRenderDelegate OnPreRenderFired;
         
         /// <summary>
-        /// Every call adds a new forwarder component. Unsubscribe only reaches the forwarder that
-        /// GetComponent returns.
+        /// Every call adds a new forwarder component. Unsubscribe reaches every forwarder on the
+        /// object.
         /// </summary>
         public static void Subscribe(GameObject go, OnPreRenderDelegate handler)
         {
@@ -32,9 +32,7 @@ namespace Eclipse
         {
             if (go != null && handler != null)
             {
-                var forwarder = go.GetComponent<OnPreRenderForwarder>();
-
-                if (forwarder != null)
+                foreach (var forwarder in go.GetComponents<OnPreRenderForwarder>())
                 {
                     forwarder.OnPreRenderFired -= handler;
                 }

@@ -43,8 +43,8 @@ namespace Eclipse
         public event OnRenderImageDelegate OnRenderImageFired;
 
         /// <summary>
-        /// Every call adds a new forwarder component. Unsubscribe only detaches the handler from
-        /// the forwarder that GetComponent returns.
+        /// Every call adds a new forwarder component. Unsubscribe detaches the handler from every
+        /// forwarder on the object.
         /// </summary>
         public static void Subscribe(GameObject go, OnRenderImageDelegate handler)
         {
@@ -60,9 +60,7 @@ namespace Eclipse
         {
             if (go != null && handler != null)
             {
-                var forwarder = go.GetComponent<OnRenderImageForwarder>();
-
-                if (forwarder != null)
+                foreach (var forwarder in go.GetComponents<OnRenderImageForwarder>())
                 {
                     forwarder.OnRenderImageFired -= handler;
                 }
