@@ -50,7 +50,7 @@ public class OffScreenIndicator : MonoBehaviour
 		// about x.
 		transform.position = player.position + (target.position - player.position).normalized * radius;
 		transform.position = new Vector3(transform.position.x, 4, transform.position.z);
-		transform.rotation = Quaternion.AngleAxis(Vector3.Angle(Vector3.forward, (target.position - player.position)), Vector3.up) * Quaternion.AngleAxis(90, Vector3.right);
+		transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(target.position.x - player.position.x, target.position.z - player.position.z) * Mathf.Rad2Deg, Vector3.up) * Quaternion.AngleAxis(90, Vector3.right);
 	}
 	
 	private void Pivot(Vector3 position)
@@ -95,6 +95,6 @@ public class OffScreenIndicator : MonoBehaviour
 	
 	private float Rotation(Vector3 position)
 	{
-		return Mathf.Atan2(position.x, position.y);
+		return Mathf.Atan2(position.x, position.y) * Mathf.Rad2Deg;
 	}
 }

@@ -97,6 +97,13 @@ public class CameraTests : GameTest
 		target.transform.position = new Vector3(0, 0, -300);
 		Host.Frame();
 		Assert.Equal(shown, indicator.transform.localPosition);
+
+		// In circle mode it lies flat beside the player, its top toward a target on the left.
+		indicator.circle = true;
+		target.transform.position = new Vector3(-10, 0, 0);
+		Host.Frame();
+		Near(new Vector3(-2.5f, 4, 0), indicator.transform.position);
+		Near(new Vector3(-1, 0, 0), indicator.transform.rotation * Vector3.up);
 	}
 
 	[Fact]

@@ -50,13 +50,6 @@ namespace UnityEngine
 
 		public void Normalize() { this = normalized; }
 
-		/// <summary>The angle between the two directions, in degrees from 0 to 180.</summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float dot = Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f);
-			return (float)(Math.Acos(dot) * 180.0 / Math.PI);
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -240,6 +233,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
+
+		public const float Rad2Deg = 360f / (PI * 2f);
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 
