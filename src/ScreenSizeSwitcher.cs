@@ -25,16 +25,20 @@ public class ScreenSizeSwitcher : MonoBehaviour
 	/// </summary>
 	void OnClick()
 	{
-		if (Screen.fullScreen)
+		// SetResolution takes effect at the end of the frame, so the icons follow the mode asked for.
+		bool fullScreen = Screen.fullScreen;
+		if (fullScreen)
 		{
 			// Switches to windowed 890×580 only when both width and height differ from it.
 			if (Screen.currentResolution.width != resolution[0].x && Screen.currentResolution.height != resolution[0].y)
 			{
 				Screen.SetResolution((int)resolution[0].x, (int)resolution[0].y, false);
+				fullScreen = false;
 			}
 		}
 		else
 		{
+			fullScreen = true;
 			// Fullscreen uses the current desktop resolution when native resolution is enabled,
 			// otherwise 1300×848.
 			if(GameController.NativeResolutionEnabled)
@@ -49,8 +53,8 @@ public class ScreenSizeSwitcher : MonoBehaviour
 
 		Messenger.Broadcast("ChangeResolution", MessengerMode.DONT_REQUIRE_LISTENER);
 
-		iconOn.SetActive(Screen.fullScreen);
-		iconOff.SetActive(!Screen.fullScreen);
+		iconOn.SetActive(fullScreen);
+		iconOff.SetActive(!fullScreen);
 	}
 
 	void Update()

@@ -49,6 +49,12 @@ namespace Eclipse
             _transitionMaterial = new Material(transitionShader);
         }
 
+        void OnDestroy()
+        {
+            if (_transitionMaterial != null)
+                Destroy(_transitionMaterial);
+        }
+
         void Update()
         {
             if (!TransitionIsStarted) 
@@ -282,6 +288,8 @@ namespace Eclipse
         private void HighQualitySetup()
         {
             // Both cameras render each frame, and the blend waits for the second render.
+            PreviousCamera.enabled = true;
+            camera.enabled = true;
             _rendersLeft = 2; // 2, Means that both camera will be rendered and the corresponding postfx will be applied.
         }
         #endregion
