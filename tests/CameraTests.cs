@@ -97,6 +97,13 @@ public class CameraTests : GameTest
 		target.transform.position = new Vector3(0, 0, -300);
 		Host.Frame();
 		Assert.Equal(shown, indicator.transform.localPosition);
+
+		// In circle mode it lies flat beside the player, its top toward a target on the left.
+		indicator.circle = true;
+		target.transform.position = new Vector3(-10, 0, 0);
+		Host.Frame();
+		Near(new Vector3(-2.5f, 4, 0), indicator.transform.position);
+		Near(new Vector3(-1, 0, 0), indicator.transform.rotation * Vector3.up);
 	}
 
 	[Fact]
@@ -105,14 +112,17 @@ public class CameraTests : GameTest
 		MainCamera();
 		Camera gui = new GameObject("GuiCamera").AddComponent<Camera>();
 		gui.gameObject.layer = LayerMask.NameToLayer("GUI");
-		gui.rect = new Rect(0.5f, 0, 0.5f, 1);
 		gui.transform.position = new Vector3(0, 0, -10);
 		GameObject parent = new GameObject("Parent");
+		parent.transform.position = new Vector3(2, 1, 10);
 		GameObject sprite = new GameObject("Sprite");
 		sprite.transform.parent = parent.transform;
 		sprite.AddComponent<SnapToParent>();
 		Host.Frame();
-		Near(new Vector3(0.5f, 0.5f, 10), sprite.transform.position);
+		Near(new Vector3(2, 1, 0), sprite.transform.position);
+		parent.transform.position = new Vector3(-3, 2, 10);
+		Host.Frame();
+		Near(new Vector3(-3, 2, 0), sprite.transform.position);
 	}
 
 	private void LoadOcean()
@@ -184,6 +194,8 @@ public class CameraTests : GameTest
 		look.isActive = false;
 		Host.Frame();
 		Assert.Null(look.GetComponent<NoiseEffect>());
+		Assert.Null(look.GetComponent<ScreenOverlay>());
+		Assert.Null(look.GetComponent<FastBloomCSharp>());
 		look.isActive = true;
 		Host.Frame();
 		Assert.Single(look.GetComponents<NoiseEffect>());
@@ -228,6 +240,14 @@ public class CameraTests : GameTest
 		Host.Frame();
 		Assert.Null(previous.GetComponent<OnRenderImageForwarder>());
 		Assert.Null(previous.GetComponent<OnPreCullForwarder>());
+
+		// A second transition started on the object ends the running one.
+		fader.StartTransition();
+		Crossfader second = current.gameObject.AddComponent<Crossfader>();
+		second.PreviousCamera = previous;
+		second.StartTransition();
+		Assert.False(fader.TransitionIsStarted);
+		Assert.True(second.TransitionIsStarted);
 	}
 
 	[Fact]
@@ -260,6 +280,13 @@ public class CameraTests : GameTest
 		OnPreCullForwarder.OnPreCullDelegate cull = (s, e) => heard += "cull ";
 		OnPreRenderForwarder.OnPreRenderDelegate render = (s, e) => heard += "render ";
 		OnRenderImageForwarder.OnRenderImageDelegate image = (s, e) => heard += e.Source.width + "x" + e.Source.height + " " + (e.Destination == null);
+		// Each handler is the object's second one, on a forwarder of its own.
+		OnPreCullForwarder.OnPreCullDelegate firstCull = (s, e) => { };
+		OnPreRenderForwarder.OnPreRenderDelegate firstRender = (s, e) => { };
+		OnRenderImageForwarder.OnRenderImageDelegate firstImage = (s, e) => Graphics.Blit(e.Source, e.Destination);
+		OnPreCullForwarder.Subscribe(camera, firstCull);
+		OnPreRenderForwarder.Subscribe(camera, firstRender);
+		OnRenderImageForwarder.Subscribe(camera, firstImage);
 		OnPreCullForwarder.Subscribe(camera, cull);
 		OnPreRenderForwarder.Subscribe(camera, render);
 		OnRenderImageForwarder.Subscribe(camera, image);
@@ -269,6 +296,11 @@ public class CameraTests : GameTest
 		OnPreCullForwarder.Unsubscribe(camera, cull);
 		OnPreRenderForwarder.Unsubscribe(camera, render);
 		OnRenderImageForwarder.Unsubscribe(camera, image);
+		Host.Frame();
+		Assert.Equal("cull render 1280x720 True", heard);
+		OnPreCullForwarder.Unsubscribe(camera, firstCull);
+		OnPreRenderForwarder.Unsubscribe(camera, firstRender);
+		OnRenderImageForwarder.Unsubscribe(camera, firstImage);
 		Host.Frame();
 		Assert.Null(camera.GetComponent<OnPreCullForwarder>());
 		Assert.Null(camera.GetComponent<OnPreRenderForwarder>());
