@@ -744,7 +744,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
     /// <summary>
     /// OnRequestFailed runs before the flag is set, so the failure branch for the head entry still
-    /// runs there.
+    /// runs there. The entry stays at the head until its late reply, which is skipped, removes it.
     /// </summary>
     private void HandleTimedOutRequest()
     {
@@ -868,8 +868,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
 
     /// <summary>
-    /// Only TOKEN and DEPOSIT failures act. Each reports a failed transfer and replaces the queue,
-    /// dropping every pending request. Any other failed request is dropped and the next one sent.
+    /// Only TOKEN and DEPOSIT failures act. Each reports a failed transfer and drops every request
+    /// behind it. The failed request is then dropped and the next one sent, unless it timed out.
     /// </summary>
     private void OnRequestFailed(string errorMsg)
     {
@@ -889,7 +889,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                         Messenger<bool>.Broadcast("TransferResultReceived", false);
                         Messenger.Broadcast("DepositComplete", MessengerMode.DONT_REQUIRE_LISTENER);
                         // A deposit queued behind a failed token request is never sent.
-                        servicesQueue = new List<LegoService>();
+                        servicesQueue.RemoveRange(1, servicesQueue.Count - 1);
                         break;
                     case GETSTATE:
                         break;
@@ -906,7 +906,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                         AnalyticsManager.instance.LogEvent(depositResult);
 
                         // Cancell all other services. Something went terrible wrong...
-                        servicesQueue = new List<LegoService>();
+                        servicesQueue.RemoveRange(1, servicesQueue.Count - 1);
                         break;
                     case WITHDRAW:
                         break;
@@ -917,8 +917,9 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                 }
             }
 
-            // A failed token or deposit has already dropped the whole queue.
-            if (servicesQueue.Count > 0)
+            // A request that timed out stays at the head, so its late reply is not taken for the
+            // next request's.
+            if (errorMsg != "Request TimeOut")
             {
                 servicesQueue.RemoveAt(0);
                 CallNextService();

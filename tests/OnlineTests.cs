@@ -249,6 +249,21 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void AReplyAfterItsTimeoutIsSkippedBeforeTheNextRequestIsSent()
+	{
+		DepositScene(120);
+		m_server.Hold();
+		LegoAPI.instance.CurrencyBalance();
+		m_services.Deposit();
+		Host.RunSeconds(10.1f);
+		Thread.Sleep(200);
+		Host.Frame();
+		Assert.Equal(0, Count("GET " + GameServer.SERVICES + "token.svc/get"));
+		m_server.Release();
+		Wait(() => m_server.Balance("player") == 120);
+	}
+
+	[Fact]
 	public void WithdrawBalanceStateAndHighScoreGoThroughTheQueue()
 	{
 		User user = DepositScene(100);
