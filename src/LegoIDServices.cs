@@ -584,8 +584,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
             bool isEmpty = IsServicesQueueEmpty();
 
-            // SETSTATE is posted to its stored URL unchanged. The state string only goes into the
-            // checksum input.
+            // SETSTATE is posted to its stored URL unchanged, with the state string as the body.
             LegoService getBalanceService = new LegoService();
             getBalanceService.name = SETSTATE;
             getBalanceService.args.Add(state);
@@ -672,7 +671,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     /// <summary>
     /// Sends the head entry, or does nothing on an empty queue. GET services use their stored URL.
     /// POST services get args and token appended to the URL, and send only the checksum as the
-    /// body.
+    /// body. SETSTATE keeps its stored URL and sends the state itself as the body.
     /// </summary>
     private void CallNextService()
     {
@@ -726,7 +725,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
                 string checksum = LegoAPI.instance.CalculateChecksum(postData + activeToken, LegoAPI.instance.primaryKey);
 
-                legoIDFacade.GenericPostRequest(url, "multipart/form-data", Encoding.UTF8.GetBytes(checksum));
+                legoIDFacade.GenericPostRequest(url, "multipart/form-data", Encoding.UTF8.GetBytes(service.name == SETSTATE ? postData : checksum));
             }
 
             // Started by name so the string overload of StopCoroutine in the handlers can cancel

@@ -283,6 +283,7 @@ public class OnlineTests : GameTest
 		for (int i = 0; i < expected.Length; i++) Assert.StartsWith(expected[i], sent[i]);
 		Assert.Equal(70, m_server.Balance("player"));
 		Assert.Equal(0, user.GetStuds());
+		Assert.Equal(LegoAPI.instance.dataState, m_server.State("player"));
 	}
 
 	/// <summary>A start whose version check has a popup prefab with the three labels and one more.</summary>

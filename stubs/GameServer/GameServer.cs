@@ -58,6 +58,8 @@ public sealed class GameServer : IDisposable
 
 	public int Balance(string user) { lock (m_accounts) return Get(user).balance; }
 
+	public string State(string user) { lock (m_accounts) return Get(user).state; }
+
 	public int HighScore(string user, string game)
 	{
 		lock (m_accounts)
