@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using UnityEngine;
 
@@ -192,6 +193,12 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             m_configDate = SerializerObj.Deserialize(read) as ConfigData;
         }
 
+        // A record saved without a Cache-Control header reads back as null and counts as expired.
+        if (m_configDate == null)
+        {
+            return false;
+        }
+
         // Example: saved with maxAge 3600 and read 600 seconds later gives delta 600, so the cache
         // is still valid. At 3600 seconds or more it is stale.
         TimeSpan diff = DateTime.Now.Subtract(m_configDate.dateTime);
@@ -280,13 +287,13 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             {
                 foreach (KeyValuePair<string, string> entry in www.responseHeaders)
                 {
-                    // The key is compared with exact case. A value such as "max-age=3600" splits
-                    // on '=' to give 3600 seconds.
+                    // The key is compared with exact case. A value such as "max-age=3600, private"
+                    // gives 3600 seconds; one without max-age gives 0, so the copy is stale at once.
                     if (entry.Key.Equals("CACHE-CONTROL"))
                     {
-                        string[] header = entry.Value.Split(new char[] { '=' });
+                        Match header = Regex.Match(entry.Value, @"max-age=(\d+)");
                         m_configDate = new ConfigData();
-                        m_configDate.maxAge = int.Parse(header[1]);
+                        int.TryParse(header.Groups[1].Value, out m_configDate.maxAge);
                         m_configDate.dateTime = DateTime.Now;
 
                     }

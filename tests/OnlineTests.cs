@@ -129,6 +129,27 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void ACacheControlWithOtherDirectivesOrWithoutMaxAgeStillSetsUpTheEndpoints()
+	{
+		Action start = () => { Host.Restart(); Scene(); Wait(() => m_services.ready); };
+		m_server.cacheControl = "max-age=3600, private";
+		start();
+		start();
+		Assert.Equal(1, Count(DOCUMENT));
+
+		File.Delete(Path.Combine(Host.persistentDataPath, "configDate.txt"));
+		m_server.cacheControl = null;
+		start();
+		start();
+		Assert.Equal(3, Count(DOCUMENT));
+
+		m_server.cacheControl = "no-cache";
+		start();
+		start();
+		Assert.Equal(5, Count(DOCUMENT));
+	}
+
+	[Fact]
 	public void LoginButtonFetchesEndpointsThenLogsInAndOut()
 	{
 		m_server.Hold();

@@ -33,8 +33,8 @@ public sealed class GameServer : IDisposable
 	private readonly List<string> m_requests = new List<string>();
 	private TaskCompletionSource<bool> m_release = Released();
 
-	/// <summary>The document's Cache-Control max-age, in seconds.</summary>
-	public int maxAge = 3600;
+	/// <summary>The document's Cache-Control header; none when null.</summary>
+	public string cacheControl = "max-age=3600";
 	/// <summary>Above 0, this version of the game is retired.</summary>
 	public int killSwitch;
 	public string minimumVersion = "1";
@@ -174,7 +174,7 @@ public sealed class GameServer : IDisposable
 		if (parts.Length == 4 && parts[1] == "go" && parts[3] == "android")
 		{
 			response.ContentType = "text/xml";
-			response.AddHeader("Cache-Control", "max-age=" + maxAge);
+			if (cacheControl != null) response.AddHeader("Cache-Control", cacheControl);
 			return Document(parts[0]);
 		}
 		if (path.EndsWith("/services/account/apiconfigservice.ashx"))
