@@ -460,6 +460,8 @@ public class User : IndestructibleSingletonBehaviour<User>
 
             if (onDidLoad != null)
             {
+                HandleDidLoad(m_data);
+
                 onDidLoad(m_data);
             }
         }

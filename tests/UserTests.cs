@@ -266,9 +266,11 @@ public class UserTests : GameTest
 	{
 		User user = Start();
 		user.AddStuds(99);
+		user.SetMinifigUnlocked("pilot", true);
 		user.Save();
 		new GameObject("Reset").AddComponent<ResetUserOnClick>();
 		Click("Reset");
+		Assert.False(user.GetMinifigUnlocked("pilot"));
 		RunUntilIdle();
 		Assert.Equal(0, user.GetStuds());
 		Assert.False(PlayerPrefs.HasKey(User.DEFAULT_ID));
