@@ -61,7 +61,7 @@ public class UILoginLogout : MonoBehaviour
 		if (m_callbackHandler != null && m_manager != null && m_services != null)
 		{
 			// Until the service is ready, endpoints are fetched first, and onEndpointsFetched
-			// repeats this click when they arrive.
+			// repeats this click once when they arrive, however many taps waited for them.
 			if (m_services.ready)
 			{
 				if (m_callbackHandler.Authenticated)
@@ -76,6 +76,7 @@ public class UILoginLogout : MonoBehaviour
 			}
 			else
 			{
+				Messenger.RemoveListener ("EndpointsSetupComplete", onEndpointsFetched);
 				Messenger.AddListener ("EndpointsSetupComplete", onEndpointsFetched);
 				m_services.GetEndpoints ();
 				SetMaskIfSessionIsActive (true);

@@ -165,6 +165,8 @@ public class OnlineTests : GameTest
 		Click("LoginLogout");
 		Assert.False(button.enabled);
 		Assert.Equal(Color.gray, button.GetComponent<UISprite>().color);
+		Host.Frame();
+		Click("LoginLogout");
 		m_server.Release();
 		LEGOIDCallbackHandler handler = GameObject.Find("LegoID").GetComponent<LEGOIDCallbackHandler>();
 		Wait(() => handler.Authenticated);
