@@ -40,9 +40,9 @@ public class LegoCityDebugCommands: MonoBehaviour
 	{
 		var nbOfStuds = 0;
 		
-		// An empty amount leaves the count at zero. int.Parse throws on text that is not a whole
-		// number.
-		if (!string.IsNullOrEmpty(argv[1]))
+		// A missing or empty amount leaves the count at zero. int.Parse throws on text that is not
+		// a whole number.
+		if (argv.Length > 1 && !string.IsNullOrEmpty(argv[1]))
 			nbOfStuds = int.Parse(argv[1]);
 		
 		SingletonBehaviour<User>.instance.AddStuds(nbOfStuds);
@@ -57,10 +57,10 @@ public class LegoCityDebugCommands: MonoBehaviour
 		// Without a type argument, the parts go to the Generic vehicle type.
 		VehicleType type = VehicleType.Generic;
 
-		if (!string.IsNullOrEmpty(argv[1]))
+		if (argv.Length > 1 && !string.IsNullOrEmpty(argv[1]))
 			nbParts = int.Parse(argv[1]);
 		
-		if (!string.IsNullOrEmpty(argv[2]))
+		if (argv.Length > 2 && !string.IsNullOrEmpty(argv[2]))
 			type = EnumExtensions.GetEnumFromString<VehicleType>(argv[2]);
 		
 		SingletonBehaviour<VehiclePartController>.instance.CollectVehiclePart(type, nbParts, false);
@@ -86,14 +86,14 @@ public class LegoCityDebugCommands: MonoBehaviour
 	{
 		// Only the exact lowercase text "true" enables it. Any other value, including "True",
 		// disables it.
-		GameController.CinematicUIEnabled = argv[1] == "true" ? true : false;
+		GameController.CinematicUIEnabled = argv.Length > 1 && argv[1] == "true" ? true : false;
 		
 		return string.Empty;
 	}
 
 	private string NativeResolutionEnabled(string[] argv)
 	{
-		GameController.NativeResolutionEnabled = argv[1] == "true" ? true : false;
+		GameController.NativeResolutionEnabled = argv.Length > 1 && argv[1] == "true" ? true : false;
 		
 		return string.Empty;
 		
