@@ -9,7 +9,7 @@ public class LEGOIDTest : MonoBehaviour
 {
 
     private const string CONFIGURATOR_DEFAULT_PATH = "https://account2.toyservices.example/r/account2/en-us/services/account/apiconfigservice.ashx?version=2";
-    private const string ENDPOINT_CALL_DEFAULT_PATH = "https://account2.toyservices.example/r/account2/en-us/services/account/apiconfigservice.ashx?version=2";
+    private const string ENDPOINT_CALL_DEFAULT_PATH = "http://www.toyservices.example/city/services/city/mycity/currency.svc/balance";
 
     private const string ENDPOINT_CONFIG_PATH_KEY = "configEndpoint";
     private const string ENDPOINT_CALL_KEY = "callEndpoint";
