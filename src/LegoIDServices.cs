@@ -333,8 +333,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     }
 
     /// <summary>
-    /// Stores the parsed JSON in legoConfig. A download error sets ready to false even though the
-    /// endpoints were already loaded.
+    /// Stores the parsed JSON in legoConfig. A download error, or a reply that leaves legoConfig
+    /// null, sets ready to false even though the endpoints were already loaded.
     /// </summary>
     IEnumerator WaitForConfig(WWW www)
     {
@@ -345,7 +345,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         {
             legoIDManager = GetComponent<LegoIDManager>();
             ParseConfigData(www.text);
-            ready = true;
+            ready = legoConfig != null;
         }
         else
         {
