@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using UnityEngine;
 
@@ -192,6 +193,12 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             m_configDate = SerializerObj.Deserialize(read) as ConfigData;
         }
 
+        // A record saved without a Cache-Control header reads back as null and counts as expired.
+        if (m_configDate == null)
+        {
+            return false;
+        }
+
         // Example: saved with maxAge 3600 and read 600 seconds later gives delta 600, so the cache
         // is still valid. At 3600 seconds or more it is stale.
         TimeSpan diff = DateTime.Now.Subtract(m_configDate.dateTime);
@@ -280,13 +287,13 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             {
                 foreach (KeyValuePair<string, string> entry in www.responseHeaders)
                 {
-                    // The key is compared with exact case. A value such as "max-age=3600" splits
-                    // on '=' to give 3600 seconds.
+                    // The key is compared with exact case. A value such as "max-age=3600, private"
+                    // gives 3600 seconds; one without max-age gives 0, so the copy is stale at once.
                     if (entry.Key.Equals("CACHE-CONTROL"))
                     {
-                        string[] header = entry.Value.Split(new char[] { '=' });
+                        Match header = Regex.Match(entry.Value, @"max-age=(\d+)");
                         m_configDate = new ConfigData();
-                        m_configDate.maxAge = int.Parse(header[1]);
+                        int.TryParse(header.Groups[1].Value, out m_configDate.maxAge);
                         m_configDate.dateTime = DateTime.Now;
 
                     }
@@ -326,8 +333,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     }
 
     /// <summary>
-    /// Stores the parsed JSON in legoConfig. A download error sets ready to false even though the
-    /// endpoints were already loaded.
+    /// Stores the parsed JSON in legoConfig. A download error, or a reply that leaves legoConfig
+    /// null, sets ready to false even though the endpoints were already loaded.
     /// </summary>
     IEnumerator WaitForConfig(WWW www)
     {
@@ -338,7 +345,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         {
             legoIDManager = GetComponent<LegoIDManager>();
             ParseConfigData(www.text);
-            ready = true;
+            ready = legoConfig != null;
         }
         else
         {
@@ -584,8 +591,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     {
             bool isEmpty = IsServicesQueueEmpty();
 
-            // SETSTATE is posted to its stored URL unchanged. The state string only goes into the
-            // checksum input.
+            // SETSTATE is posted to its stored URL unchanged, with the state string as the body.
             LegoService getBalanceService = new LegoService();
             getBalanceService.name = SETSTATE;
             getBalanceService.args.Add(state);
@@ -672,7 +678,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     /// <summary>
     /// Sends the head entry, or does nothing on an empty queue. GET services use their stored URL.
     /// POST services get args and token appended to the URL, and send only the checksum as the
-    /// body.
+    /// body. SETSTATE keeps its stored URL and sends the state itself as the body.
     /// </summary>
     private void CallNextService()
     {
@@ -726,7 +732,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
                 string checksum = LegoAPI.instance.CalculateChecksum(postData + activeToken, LegoAPI.instance.primaryKey);
 
-                legoIDFacade.GenericPostRequest(url, "multipart/form-data", Encoding.UTF8.GetBytes(checksum));
+                legoIDFacade.GenericPostRequest(url, "multipart/form-data", Encoding.UTF8.GetBytes(service.name == SETSTATE ? postData : checksum));
             }
 
             // Started by name so the string overload of StopCoroutine in the handlers can cancel
@@ -744,7 +750,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
     /// <summary>
     /// OnRequestFailed runs before the flag is set, so the failure branch for the head entry still
-    /// runs there.
+    /// runs there. The entry stays at the head until its late reply, which is skipped, removes it.
     /// </summary>
     private void HandleTimedOutRequest()
     {
@@ -868,8 +874,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
 
     /// <summary>
-    /// Only TOKEN and DEPOSIT failures act. Each reports a failed transfer and replaces the queue,
-    /// dropping every pending request. Any other failed request is dropped and the next one sent.
+    /// Only TOKEN and DEPOSIT failures act. Each reports a failed transfer and drops every request
+    /// behind it. The failed request is then dropped and the next one sent, unless it timed out.
     /// </summary>
     private void OnRequestFailed(string errorMsg)
     {
@@ -889,7 +895,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                         Messenger<bool>.Broadcast("TransferResultReceived", false);
                         Messenger.Broadcast("DepositComplete", MessengerMode.DONT_REQUIRE_LISTENER);
                         // A deposit queued behind a failed token request is never sent.
-                        servicesQueue = new List<LegoService>();
+                        servicesQueue.RemoveRange(1, servicesQueue.Count - 1);
                         break;
                     case GETSTATE:
                         break;
@@ -906,7 +912,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                         AnalyticsManager.instance.LogEvent(depositResult);
 
                         // Cancell all other services. Something went terrible wrong...
-                        servicesQueue = new List<LegoService>();
+                        servicesQueue.RemoveRange(1, servicesQueue.Count - 1);
                         break;
                     case WITHDRAW:
                         break;
@@ -917,8 +923,9 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                 }
             }
 
-            // A failed token or deposit has already dropped the whole queue.
-            if (servicesQueue.Count > 0)
+            // A request that timed out stays at the head, so its late reply is not taken for the
+            // next request's.
+            if (errorMsg != "Request TimeOut")
             {
                 servicesQueue.RemoveAt(0);
                 CallNextService();

@@ -129,6 +129,27 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void ACacheControlWithOtherDirectivesOrWithoutMaxAgeStillSetsUpTheEndpoints()
+	{
+		Action start = () => { Host.Restart(); Scene(); Wait(() => m_services.ready); };
+		m_server.cacheControl = "max-age=3600, private";
+		start();
+		start();
+		Assert.Equal(1, Count(DOCUMENT));
+
+		File.Delete(Path.Combine(Host.persistentDataPath, "configDate.txt"));
+		m_server.cacheControl = null;
+		start();
+		start();
+		Assert.Equal(3, Count(DOCUMENT));
+
+		m_server.cacheControl = "no-cache";
+		start();
+		start();
+		Assert.Equal(5, Count(DOCUMENT));
+	}
+
+	[Fact]
 	public void LoginButtonFetchesEndpointsThenLogsInAndOut()
 	{
 		m_server.Hold();
@@ -144,6 +165,8 @@ public class OnlineTests : GameTest
 		Click("LoginLogout");
 		Assert.False(button.enabled);
 		Assert.Equal(Color.gray, button.GetComponent<UISprite>().color);
+		Host.Frame();
+		Click("LoginLogout");
 		m_server.Release();
 		LEGOIDCallbackHandler handler = GameObject.Find("LegoID").GetComponent<LEGOIDCallbackHandler>();
 		Wait(() => handler.Authenticated);
@@ -249,6 +272,21 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void AReplyAfterItsTimeoutIsSkippedBeforeTheNextRequestIsSent()
+	{
+		DepositScene(120);
+		m_server.Hold();
+		LegoAPI.instance.CurrencyBalance();
+		m_services.Deposit();
+		Host.RunSeconds(10.1f);
+		Thread.Sleep(200);
+		Host.Frame();
+		Assert.Equal(0, Count("GET " + GameServer.SERVICES + "token.svc/get"));
+		m_server.Release();
+		Wait(() => m_server.Balance("player") == 120);
+	}
+
+	[Fact]
 	public void WithdrawBalanceStateAndHighScoreGoThroughTheQueue()
 	{
 		User user = DepositScene(100);
@@ -268,6 +306,7 @@ public class OnlineTests : GameTest
 		for (int i = 0; i < expected.Length; i++) Assert.StartsWith(expected[i], sent[i]);
 		Assert.Equal(70, m_server.Balance("player"));
 		Assert.Equal(0, user.GetStuds());
+		Assert.Equal(LegoAPI.instance.dataState, m_server.State("player"));
 	}
 
 	/// <summary>A start whose version check has a popup prefab with the three labels and one more.</summary>
