@@ -14,8 +14,8 @@ public class UILoginLogout : MonoBehaviour
 	/// </summary>
 	void Awake ()
 	{
-		// The listeners stay until OnDestroy. Without a LegoID object the account fields stay null
-		// and OnClick does nothing.
+		// The listeners stay until OnDestroy, as does the one a tap adds while endpoints are
+		// fetched. Without a LegoID object the account fields stay null and OnClick does nothing.
 		Messenger<bool>.AddListener ("UpdateIconState", SetIconState);
 		Messenger<bool>.AddListener ("SetCollisionMask", SetMaskIfSessionIsActive);
 		Messenger.AddListener ("DepositComplete", RemoveOverlayMask);
@@ -40,6 +40,7 @@ public class UILoginLogout : MonoBehaviour
 		Messenger<bool>.RemoveListener ("SetCollisionMask", SetMaskIfSessionIsActive);
 		Messenger.RemoveListener ("DepositComplete", RemoveOverlayMask);
 		Messenger.RemoveListener ("ShowOverlay", ShowOverlayMask);
+		Messenger.RemoveListener ("EndpointsSetupComplete", onEndpointsFetched);
 	}
 
 	/// <summary>

@@ -184,6 +184,19 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void ALoginButtonGoneBeforeTheEndpointsArriveOpensNoLogin()
+	{
+		m_server.Hold();
+		Scene(() => Button("LoginLogout").AddComponent<UILoginLogout>());
+		Click("LoginLogout");
+		UnityEngine.Object.Destroy(GameObject.Find("LoginLogout"));
+		m_server.Release();
+		LegoIDServices services = GameObject.Find("LegoID").GetComponent<LegoIDServices>();
+		Wait(() => services.ready);
+		Assert.False(GameObject.Find("LegoID").GetComponent<LEGOIDCallbackHandler>().Authenticated);
+	}
+
+	[Fact]
 	public void DepositMovesTheStudsToTheAccountAndShowsSuccess()
 	{
 		User user = DepositScene(120);
