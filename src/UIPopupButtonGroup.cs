@@ -22,7 +22,7 @@ public class UIPopupButtonGroup : MonoBehaviour
     {
         int length = this.buttons.Length;
         // An index outside the array hides nothing, and all buttons are spaced.
-        if ((int)type < this.buttons.Length && (int)type > ((int)(-1))) {
+        if ((int)type < this.buttons.Length && (int)type > -1) {
             length--;
         }
         float xCoord = -((length-1) * spacing * 0.5f);
