@@ -92,7 +92,7 @@ namespace Eclipse
             Gizmos.color = GetGizmoColor(false);
             for (int i = 0; i < maxPoints; i++)
             {
-                float angle = waveStep * (float)i;
+                float angle = waveStep * i;
                 // The ring radius is 0.2 * wlen. For example, if 75 px spans 3 world units, the
                 // lines are 3 units long on a ring of radius 0.6.
                 var xofs = Mathf.Cos(angle) * wlen * gridSizeAmt;
