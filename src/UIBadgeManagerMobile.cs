@@ -46,16 +46,16 @@ public class UIBadgeManagerMobile : MonoBehaviour
 	/// </summary>
 	private void ApplyUIProgress()
 	{
-		int i = SingletonBehaviour<MinigameLauncher>.instance.GetDifficultyLevel(initializer.GetComponent<InitLaunchMinigame>().GetCurrentJobType);
+		int difficulty = SingletonBehaviour<MinigameLauncher>.instance.GetDifficultyLevel(initializer.GetComponent<InitLaunchMinigame>().GetCurrentJobType);
 		
 		// Level 1 shows three stars and level 0 two. Any other value asks for the difficulty UI to
 		// be stripped.
-		if (i == 1)
+		if (difficulty == 1)
 		{
 			star.spriteName = "3Stars";
 			star.MakePixelPerfect();
 		}
-		else if (i == 0)
+		else if (difficulty == 0)
 		{
 			star.spriteName = "2Stars";
 			star.MakePixelPerfect();
