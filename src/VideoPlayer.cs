@@ -80,17 +80,15 @@ public class VideoPlayer : MonoBehaviour
 			SingletonBehaviour<AudioManager>.instance.Pause();
 		}
 
-        string theAssetPath;
         if (SingletonBehaviour<AudioManager>.instance.IsMute())
         {
-            theAssetPath = "Videos/" + videoName + _videoRes + "_mute" + ".mp4";
+            videoToPlay = "Videos/" + videoName + _videoRes + "_mute" + ".mp4";
             
         }
         else
         {
-            theAssetPath = "Videos/" + videoName + _videoRes + ".mp4";
+            videoToPlay = "Videos/" + videoName + _videoRes + ".mp4";
         }
-        videoToPlay = theAssetPath;
         // Deferred with Invoke, so playback begins after this call has returned.
         Invoke("StartPlayVideo", 0.01f);
  
