@@ -8,7 +8,7 @@ public class PhysicsVehicleIntro : MonoBehaviour {
 
     public float introLiftCoefficient = -25.0f;
 
-    private float y;
+    private float yaw;
     private float liftCoefficient;
 	
 	void Awake () 
@@ -22,7 +22,7 @@ public class PhysicsVehicleIntro : MonoBehaviour {
         Messenger.AddListener("CompleteDriveIntro", CompleteDriveIntro);
 
         // Yaw captured at Awake and reapplied on every physics step.
-        y = transform.rotation.eulerAngles.y;
+        yaw = transform.rotation.eulerAngles.y;
 
         Wing wing = GetComponent<Wing>();
         if (null != wing)
@@ -60,7 +60,7 @@ public class PhysicsVehicleIntro : MonoBehaviour {
     void FixedUpdate()
     {
         Vector3 euler = transform.rotation.eulerAngles;
-        euler.y = y;
+        euler.y = yaw;
         transform.rotation = Quaternion.Euler(euler);
     }
 
