@@ -23,13 +23,13 @@ public class ControlSettings : MonoBehaviour {
 	
 	void Start()
 	{	
-		string pref_value = GetPrefFromJobType(m_gameController.type);
+		string prefKey = GetPrefFromJobType(m_gameController.type);
 		
 		// Job types without a key keep the Inspector value of _controls and never save a choice.
-		if(pref_value != string.Empty)
+		if(prefKey != string.Empty)
 		{
 			// A missing pref reads as 1, so tilt steering is the default.
-			_accelerometerState = ((PlayerPrefs.GetInt(pref_value, 1) == 1 ) ? true : false);
+			_accelerometerState = ((PlayerPrefs.GetInt(prefKey, 1) == 1 ) ? true : false);
 			ChangeControlState();
 		}
 		
@@ -59,11 +59,11 @@ public class ControlSettings : MonoBehaviour {
 		
 		Messenger<ControlState>.Broadcast("UpdateTutorialView", _controls);
 		
-		string pref_value = GetPrefFromJobType(m_gameController.type);
+		string prefKey = GetPrefFromJobType(m_gameController.type);
 		
-		if(pref_value != string.Empty)
+		if(prefKey != string.Empty)
 		{
-			PlayerPrefs.SetInt(pref_value, (_accelerometerState ? 1 : 0));
+			PlayerPrefs.SetInt(prefKey, (_accelerometerState ? 1 : 0));
 		}
 		
 		// Sent after the pref is written, so a listener that reads it sees the new value.
