@@ -582,12 +582,12 @@ public class VehicleFactory : SingletonBehaviour<VehicleFactory>
         }
 
         GameObject go = GetPrefab (name);
-        LandTrailerTemplate train = null != go ? go.GetComponent<LandTrailerTemplate>() : null;
-        if(train)
+        LandTrailerTemplate trailer = null != go ? go.GetComponent<LandTrailerTemplate>() : null;
+        if(trailer)
         {
             foreach (LandTrailerType t in Enum.GetValues(typeof(LandTrailerType)))
             {
-                if (t.IsSet(train.type))
+                if (t.IsSet(trailer.type))
                 {
 					if(!m_shuffleListSpecials.ContainsKey(Vehicle.Type.LandTrailer)) m_shuffleListSpecials.Add(Vehicle.Type.LandTrailer, new List<List<string>>());
 
