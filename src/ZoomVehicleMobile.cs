@@ -26,7 +26,7 @@ public class ZoomVehicleMobile : MonoBehaviour
     public GameObject tutorialButtons;
     public GameObject pricePopup;
 
-    private GarageCirclePlatform platforms;
+    private GarageCirclePlatform platform;
     private Vector3 m_originalCamPosition;
     private Quaternion m_originalCamRotation;
 
@@ -49,9 +49,9 @@ public class ZoomVehicleMobile : MonoBehaviour
         Messenger<VehicleType>.AddListener("SelectCategory", OnSelectCategory);
         Messenger<string>.AddListener("SelectVehicle", OnSelectVehicle);
 
-        platforms = GameObject.FindObjectOfType<GarageCirclePlatform>();
+        platform = GameObject.FindObjectOfType<GarageCirclePlatform>();
 
-        m_currentVehicle = platforms.GetCurrentVehicle();
+        m_currentVehicle = platform.GetCurrentVehicle();
 
         SetBounds();
 
@@ -73,19 +73,19 @@ public class ZoomVehicleMobile : MonoBehaviour
 
     void OnSelectVehicle(string vehicle)
     {
-        m_currentVehicle = platforms.GetCurrentVehicle();
+        m_currentVehicle = platform.GetCurrentVehicle();
         SetBounds();
     }
 
     void OnSelectCategory(VehicleType category)
     {
-        m_currentVehicle = platforms.GetCurrentVehicle();
+        m_currentVehicle = platform.GetCurrentVehicle();
         SetBounds();
     }
 
     void OnChangeVehicle(int index)
     {
-        m_currentVehicle = platforms.GetCurrentVehicle();
+        m_currentVehicle = platform.GetCurrentVehicle();
         SetBounds();
     }
 
