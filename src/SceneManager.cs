@@ -85,9 +85,9 @@ public class SceneManager : IndestructibleSingletonBehaviour<SceneManager> {
 		m_time = 0f;
 		if( loading )
 		{
-			// When the level maps to job type -1, the screen is set up from the previous level
-			// name instead.
-			if( job == (JobType) (-1) ) loading.SetLoading( m_previousLevel );
+			// When the level maps to no job (JobType.None), the screen is set up from the previous
+			// level name instead.
+			if( job == JobType.None ) loading.SetLoading( m_previousLevel );
 			else loading.SetLoading( job );
 		}
 
