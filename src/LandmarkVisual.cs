@@ -23,22 +23,22 @@ public class LandmarkVisual : MonoBehaviour
     {
         for (int r = 0; r < m_renderer.Length; r++)
         {
-            Material[] toSList = new Material[m_renderer[r].materials.Length];
+            Material[] newMaterials = new Material[m_renderer[r].materials.Length];
             for (int i = 0; i < m_renderer[r].materials.Length; i++)
             {
-                string splits = string.Empty;
+                string baseName = string.Empty;
 
                 // Grayscale names drop their last underscore part, so "Roof_Red_grayscale
                 // (Instance)" gives "Roof_Red".
                 if (m_renderer[r].materials[i].name.Contains("_grayscale"))
                 {
-                    string[] _s = m_renderer[r].materials[i].name.Split('_');
-                    for (int j = 0; j < _s.Length - 1; j++)
+                    string[] parts = m_renderer[r].materials[i].name.Split('_');
+                    for (int j = 0; j < parts.Length - 1; j++)
                     {
-                        splits += _s[j];
-                        if (_s.Length - 2 != j)
+                        baseName += parts[j];
+                        if (parts.Length - 2 != j)
                         {
-                            splits += "_";
+                            baseName += "_";
                         }
                     }
                 }
@@ -47,15 +47,15 @@ public class LandmarkVisual : MonoBehaviour
                     // Other names drop their last space-separated part, skip "Instance" words and
                     // join the rest with underscores. For example, "Roof Red (Instance)" gives
                     // "Roof_Red".
-                    string[] _s = m_renderer[r].materials[i].name.Split(' ');
-                    for (int j = 0; j < _s.Length - 1; j++)
+                    string[] parts = m_renderer[r].materials[i].name.Split(' ');
+                    for (int j = 0; j < parts.Length - 1; j++)
                     {
-                        if (_s[j] != "Instance")
+                        if (parts[j] != "Instance")
                         {
-                            splits += _s[j];
-                            if (_s.Length - 2 != j)
+                            baseName += parts[j];
+                            if (parts.Length - 2 != j)
                             {
-                                splits += "_";
+                                baseName += "_";
                             }
                         }
                     }
@@ -64,24 +64,24 @@ public class LandmarkVisual : MonoBehaviour
 
                 if (active)
                 {
-                    if (m_materials.mats.ContainsKey(splits))
-                        toSList[i] = m_materials.mats[splits];
+                    if (m_materials.mats.ContainsKey(baseName))
+                        newMaterials[i] = m_materials.mats[baseName];
                     else
                     {
-                        toSList[i] = m_renderer[r].materials[i];
+                        newMaterials[i] = m_renderer[r].materials[i];
                     }          
                 }
                 else
                 {
-                    if (m_materials.mats.ContainsKey(splits + "_grayscale"))
-                        toSList[i] = m_materials.mats[splits + "_grayscale"];
+                    if (m_materials.mats.ContainsKey(baseName + "_grayscale"))
+                        newMaterials[i] = m_materials.mats[baseName + "_grayscale"];
                     else
                     {
-                        toSList[i] = m_renderer[r].materials[i];
+                        newMaterials[i] = m_renderer[r].materials[i];
                     }
                 }
             }
-            m_renderer[r].materials = toSList;
+            m_renderer[r].materials = newMaterials;
         }
     }
 }
