@@ -139,25 +139,25 @@ public class SwapAtlases : MonoBehaviour {
 	/// <summary>
 	/// Several blocks can match one name. Loading a field twice only reloads the same asset.
 	/// </summary>
-	private void LoadRefAtlases(string type)
+	private void LoadRefAtlases(string levelName)
 	{
 		m_atlas_fonts_ref = Resources.Load(GetRefPath(ATLAS_FONTS_NAME), typeof(UIAtlas)) as UIAtlas;
 		
 		// Case-sensitive substring tests. Any level name containing these words matches, not just
 		// exact names.
-		if(type.IndexOf("Preloader") != -1 || type.IndexOf("Loading") != -1)
+		if(levelName.IndexOf("Preloader") != -1 || levelName.IndexOf("Loading") != -1)
 		{
 			m_atlas_loading_ref = Resources.Load(GetRefPath(ATLAS_LOADING_NAME), typeof(UIAtlas)) as UIAtlas;
 			m_atlas_killswitch_ref = Resources.Load(GetRefPath(ATLAS_KILLSWITCH_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
-		if(type.IndexOf("Scan") != -1)
+		if(levelName.IndexOf("Scan") != -1)
 		{
 			m_atlas_scanner_ref = Resources.Load(GetRefPath(ATLAS_SCANNER_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
 		// Exact name matches, unlike the substring tests above.
-		if(type == "City" || type == "Arctic")
+		if(levelName == "City" || levelName == "Arctic")
 		{
 			m_atlas_buildables_ref = Resources.Load(GetRefPath(ATLAS_BUILDABLES_NAME), typeof(UIAtlas)) as UIAtlas;
 			m_atlas_city_ref = Resources.Load(GetRefPath(ATLAS_CITY_NAME), typeof(UIAtlas)) as UIAtlas;
@@ -165,24 +165,24 @@ public class SwapAtlases : MonoBehaviour {
 			m_atlas_promo_ref = Resources.Load(GetRefPath(ATLAS_PROMO_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
-		if(type == "City")
+		if(levelName == "City")
 		{
 			m_atlas_missions_ref = Resources.Load(GetRefPath(ATLAS_MISSIONS_NAME), typeof(UIAtlas)) as UIAtlas;
 			m_atlas_tutorial_ref = Resources.Load(GetRefPath(ATLAS_TUTORIAL_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
-		if(type == "Plaza")
+		if(levelName == "Plaza")
 		{
 			m_atlas_plaza_ref = Resources.Load(GetRefPath(ATLAS_PLAZA_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
-		if(type == "Garage")
+		if(levelName == "Garage")
 		{
 			m_atlas_buildables_ref = Resources.Load(GetRefPath(ATLAS_BUILDABLES_NAME), typeof(UIAtlas)) as UIAtlas;
 			m_atlas_showroom_ref = Resources.Load(GetRefPath(ATLAS_SHOWROOM_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
 		
-		if(type == "City_Mobile")
+		if(levelName == "City_Mobile")
 		{
 			m_atlas_cityhub_ref = Resources.Load(GetRefPath(ATLAS_CITYHUB_NAME), typeof(UIAtlas)) as UIAtlas;
 		}
@@ -364,24 +364,24 @@ public class SwapAtlases : MonoBehaviour {
 	/// <summary>
 	/// Each replacement below needs its reference field already loaded by LoadRefAtlases(string).
 	/// </summary>
-	private void SetAtlases(string type)
+	private void SetAtlases(string levelName)
 	{
 		setFontAtlases();
 		
 		SetReplacementAtlas(m_atlas_fonts_ref, ATLAS_FONTS_NAME);
 		
-		if(type.IndexOf("Preloader") != -1 || type.IndexOf("Loading") != -1)
+		if(levelName.IndexOf("Preloader") != -1 || levelName.IndexOf("Loading") != -1)
 		{
 			SetReplacementAtlas(m_atlas_loading_ref, ATLAS_LOADING_NAME);
 			SetReplacementAtlas(m_atlas_killswitch_ref, ATLAS_KILLSWITCH_NAME);
 		}
 		
-		if(type.IndexOf("Scan") != -1)
+		if(levelName.IndexOf("Scan") != -1)
 		{
 			SetReplacementAtlas(m_atlas_scanner_ref, ATLAS_SCANNER_NAME);
 		}
 		
-		if(type == "City" || type == "Arctic")
+		if(levelName == "City" || levelName == "Arctic")
 		{
 			SetReplacementAtlas(m_atlas_buildables_ref, ATLAS_BUILDABLES_NAME);
 			SetReplacementAtlas(m_atlas_city_ref, ATLAS_CITY_NAME);
@@ -389,24 +389,24 @@ public class SwapAtlases : MonoBehaviour {
 			SetReplacementAtlas(m_atlas_promo_ref, ATLAS_PROMO_NAME);
 		}
 		
-		if(type == "City")
+		if(levelName == "City")
 		{
 			SetReplacementAtlas(m_atlas_missions_ref, ATLAS_MISSIONS_NAME);
 			SetReplacementAtlas(m_atlas_tutorial_ref, ATLAS_TUTORIAL_NAME);
 		}
 		
-		if(type == "Plaza")
+		if(levelName == "Plaza")
 		{
 			SetReplacementAtlas(m_atlas_plaza_ref, ATLAS_PLAZA_NAME);
 		}
 		
-		if(type == "Garage")
+		if(levelName == "Garage")
 		{
 			SetReplacementAtlas(m_atlas_showroom_ref, ATLAS_SHOWROOM_NAME);
 			SetReplacementAtlas(m_atlas_buildables_ref, ATLAS_BUILDABLES_NAME);
 		}
 		
-		if(type == "City_Mobile")
+		if(levelName == "City_Mobile")
 		{
 			SetReplacementAtlas(m_atlas_cityhub_ref, ATLAS_CITYHUB_NAME);
 		}
