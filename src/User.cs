@@ -889,18 +889,18 @@ public class User : IndestructibleSingletonBehaviour<User>
         data.completed = remoteData.completed;
         for(int i = 0; i < localData.completed.Count; i++)
         {
-            bool newValue = false;
+            bool found = false;
             for(int j = 0; j < remoteData.completed.Count; j++)
             {                
                 // Local entries with no matching remote entry under CompareWith are appended.
                 // Matches keep the remote version.
                 if (localData.completed[i].CompareWith(remoteData.completed[j]))
                 {
-                    newValue = true;
+                    found = true;
                     break;
                 }
             }
-            if (!newValue)
+            if (!found)
             {
                 data.completed.Add(localData.completed[i]);
             }
@@ -991,16 +991,16 @@ public class User : IndestructibleSingletonBehaviour<User>
         data.missions = remoteData.missions;
         for(int i = 0; i < localData.missions.Count; i++)
         {
-            bool newValue = false;
+            bool found = false;
             for(int j = 0; j < remoteData.missions.Count; j++)
             {                
                 if(localData.missions[i].CompareWith(remoteData.missions[j]))
                 {
-                    newValue = true;
+                    found = true;
                     break;
                 }
             }
-            if(!newValue)
+            if(!found)
             {
                 data.missions.Add(localData.missions[i]);
             }
@@ -1146,13 +1146,13 @@ public class User : IndestructibleSingletonBehaviour<User>
         data.buildingItemLots = remoteData.buildingItemLots;
         for (int i = 0; i < localData.buildingItemLots.Count; i++)
         {
-            bool newValue = false;
+            bool found = false;
             for (int j = 0; j < data.buildingItemLots.Count; j++)
             {
                 // Lots are matched by lotID. Local lots with no match are appended whole.
                 if (localData.buildingItemLots[i].lotID == data.buildingItemLots[j].lotID)
                 {
-                    newValue = true;
+                    found = true;
                     for (int k = 0; k < localData.buildingItemLots[i].items.Count; k++)
                     {
                         // Items are matched by index. A local item fills a slot only when the
@@ -1165,7 +1165,7 @@ public class User : IndestructibleSingletonBehaviour<User>
                     }
                 }
             }
-            if (!newValue)
+            if (!found)
             {
                 data.buildingItemLots.Add(localData.buildingItemLots[i]);
             }
