@@ -740,8 +740,8 @@ public class User : IndestructibleSingletonBehaviour<User>
     {
         // The sign of amount is ignored. Currency gains the full amount while studs stop at 0. For
         // example, 30 studs and amount -50 give currency +50 and studs 0.
-        LegoAPI.instance.Currency += (int)Mathf.Abs(amount);
-        m_data.studs = Mathf.Max(0, m_data.studs - (int)Mathf.Abs(amount));
+        LegoAPI.instance.Currency += Mathf.Abs(amount);
+        m_data.studs = Mathf.Max(0, m_data.studs - Mathf.Abs(amount));
         // Persists at once so the stud change is stored alongside the currency change.
         Save ();
     }
@@ -749,8 +749,8 @@ public class User : IndestructibleSingletonBehaviour<User>
     public void TransferCurrencyToStuds(int amount)
     {
         // The sign is ignored. Currency is reduced without a balance check.
-        LegoAPI.instance.Currency -= (int)Mathf.Abs(amount);
-        m_data.studs += (int)Mathf.Abs(amount);
+        LegoAPI.instance.Currency -= Mathf.Abs(amount);
+        m_data.studs += Mathf.Abs(amount);
         Save ();
     }
 
