@@ -577,9 +577,9 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         {
             bool isEmpty = IsServicesQueueEmpty();
 
-            LegoService getBalanceService = new LegoService();
-            getBalanceService.name = GETSTATE;
-            servicesQueue.Add(getBalanceService);
+            LegoService getStateService = new LegoService();
+            getStateService.name = GETSTATE;
+            servicesQueue.Add(getStateService);
 
             if (isEmpty)
             {
@@ -592,10 +592,10 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             bool isEmpty = IsServicesQueueEmpty();
 
             // SETSTATE is posted to its stored URL unchanged, with the state string as the body.
-            LegoService getBalanceService = new LegoService();
-            getBalanceService.name = SETSTATE;
-            getBalanceService.args.Add(state);
-            servicesQueue.Add(getBalanceService);
+            LegoService setStateService = new LegoService();
+            setStateService.name = SETSTATE;
+            setStateService.args.Add(state);
+            servicesQueue.Add(setStateService);
 
             if (isEmpty)
             {
@@ -616,11 +616,11 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             servicesQueue.Add(getTokenService);
 
             // Save highscore
-            LegoService getBalanceService = new LegoService();
-            getBalanceService.name = SETHIGHSCORE;
-            getBalanceService.args.Add(gameID);
-            getBalanceService.args.Add(score.ToString());
-            servicesQueue.Add(getBalanceService);
+            LegoService saveScoreService = new LegoService();
+            saveScoreService.name = SETHIGHSCORE;
+            saveScoreService.args.Add(gameID);
+            saveScoreService.args.Add(score.ToString());
+            servicesQueue.Add(saveScoreService);
 
             if (isEmpty)
             {
