@@ -399,15 +399,15 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
     /// is none. InnerXml keeps entities escaped, which is why callers turn "&amp;amp;" back into
     /// "&amp;" for URLs.
     /// </summary>
-    private string GetElementsByTagName(XmlDocument xml, string _name, string OldValue = null, string newValue = null)
+    private string GetElementsByTagName(XmlDocument xml, string tagName, string oldValue = null, string newValue = null)
     {
         string val = string.Empty;
 
-        XmlNodeList nodes = xml.GetElementsByTagName(_name);
+        XmlNodeList nodes = xml.GetElementsByTagName(tagName);
 
         if (nodes != null && nodes.Count > 0)
         {
-            if (OldValue == null || newValue == null)
+            if (oldValue == null || newValue == null)
             {
                 val = nodes[0].InnerXml.ToString();
             }
@@ -415,7 +415,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             {
                 try
                 {
-                    val = nodes[0].InnerXml.ToString().Replace(OldValue, newValue);
+                    val = nodes[0].InnerXml.ToString().Replace(oldValue, newValue);
                 }
                 catch (Exception ex)
                 {
