@@ -189,8 +189,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
 
         using (FileStream read = new FileStream(path, FileMode.Open))
         {
-            XmlSerializer SerializerObj = new XmlSerializer(typeof(ConfigData));
-            m_configDate = SerializerObj.Deserialize(read) as ConfigData;
+            XmlSerializer serializer = new XmlSerializer(typeof(ConfigData));
+            m_configDate = serializer.Deserialize(read) as ConfigData;
         }
 
         // A record saved without a Cache-Control header reads back as null and counts as expired.
@@ -372,8 +372,8 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             // the config just written.
             using (FileStream fs = new FileStream(path, FileMode.Create))
             {
-                XmlSerializer w = new XmlSerializer(typeof(ConfigData));
-                w.Serialize(fs, m_configDate);
+                XmlSerializer serializer = new XmlSerializer(typeof(ConfigData));
+                serializer.Serialize(fs, m_configDate);
             }
 
         }
