@@ -409,13 +409,13 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
         {
             if (oldValue == null || newValue == null)
             {
-                val = nodes[0].InnerXml.ToString();
+                val = nodes[0].InnerXml;
             }
             else
             {
                 try
                 {
-                    val = nodes[0].InnerXml.ToString().Replace(oldValue, newValue);
+                    val = nodes[0].InnerXml.Replace(oldValue, newValue);
                 }
                 catch (Exception ex)
                 {
@@ -452,10 +452,10 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
             nodes = xml.SelectNodes(LEGAL_COOKIE);
             // The policy links use absolute XPath. The endpoint tags below match by name at any
             // depth.
-            COOKIE_URL = nodes[0].InnerXml.ToString().Replace("&amp;", "&");
+            COOKIE_URL = nodes[0].InnerXml.Replace("&amp;", "&");
 
             nodes = xml.SelectNodes(LEGAL_PRIVACY);
-            PRIVACY_URL = nodes[0].InnerXml.ToString().Replace("&amp;", "&");
+            PRIVACY_URL = nodes[0].InnerXml.Replace("&amp;", "&");
 
             // services EndPoint 
             servicesURL[LEGOIDCONFIGURATION] = GetElementsByTagName(xml, LEGOIDCONFIGURATION, "&amp;", "&");
@@ -985,7 +985,7 @@ public class LegoIDServices : IndestructibleSingletonBehaviour<LegoIDServices>
                 // Field 0 is the user id, field 1 the service name, and the rest are args in their
                 // original order.
                 string[] serviceReq = servicesArray[i].Split(new char[] { ';' });
-                if (serviceReq[0].ToString() == User.instance.userId)
+                if (serviceReq[0] == User.instance.userId)
                 {
                     lostService = new LegoService();
                     lostService.name = serviceReq[1];
