@@ -39,10 +39,10 @@ public class AirplaneAudio : MonoBehaviour
 
         // A Player-tagged object with Runner and Movement must exist when Awake runs; otherwise
         // FindWithTag returns null and the lookups below throw.
-        GameObject playerTag = GameObject.FindWithTag("Player");
+        GameObject player = GameObject.FindWithTag("Player");
 
-        m_runner = playerTag.GetComponent<Runner>();
-        m_movement = playerTag.GetComponent<Movement>();
+        m_runner = player.GetComponent<Runner>();
+        m_movement = player.GetComponent<Movement>();
     }
 
     void OnDestroy()

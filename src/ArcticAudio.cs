@@ -60,8 +60,8 @@ public class ArcticAudio : MonoBehaviour
         SingletonBehaviour<AudioManager>.instance.AddAudioSource(gameObject, "SkiDoo", false);
         SingletonBehaviour<AudioManager>.instance.AddAudioSource(gameObject, "UI", false);
 
-        GameObject playerTag = GameObject.FindGameObjectWithTag("Player");
-        m_rigidbody = playerTag.GetComponent<Rigidbody>();
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        m_rigidbody = player.GetComponent<Rigidbody>();
 
         // Update reads m_snowStorm while m_update is set, so a SnowStorm must be in the scene;
         // otherwise FindObjectOfType returns null.
