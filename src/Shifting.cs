@@ -54,7 +54,7 @@ public class Shifting : MonoBehaviour
     private int m_shiftingZone;
 
     private float m_time;
-    private float m_t;
+    private float m_easedTime;
 	private float m_currentSpeed;
 	private float m_currentRpm;
 	private float m_lastAngle, m_angle;
@@ -120,7 +120,7 @@ public class Shifting : MonoBehaviour
             }
             
             // Example: in gear 1, 3 of 6 seconds gives ease(0,1,3,6).
-            m_t = ease(0, 1, m_time, timeShift[m_shift]);
+            m_easedTime = ease(0, 1, m_time, timeShift[m_shift]);
     
             //calcul
             m_currentRpm = CalculateRPM();
@@ -241,12 +241,12 @@ public class Shifting : MonoBehaviour
     
     private float CalculateSpeed()
     {
-		return Mathf.Lerp(m_speedAtShift, m_speed, m_t);
+		return Mathf.Lerp(m_speedAtShift, m_speed, m_easedTime);
     }
 	
 	private float CalculateRPM()
 	{
-		return Mathf.Lerp(m_rpm, m_rpmMax, m_t);
+		return Mathf.Lerp(m_rpm, m_rpmMax, m_easedTime);
 	}
     
     private IEnumerator Bonus(float time)
