@@ -183,8 +183,8 @@ public class Shifting : MonoBehaviour
 	{
 		// Example: bounds 0.5 and goal 6; rpm 5.8 gives diff 0.4, Perfect; 5.3 gives 1.4, Bad; 5.1
 		// gives 1.8, VeryBad.
-		float abs = Mathf.Abs(m_currentRpm - shiftRpmGoal[m_shift]);		
-		float diff = abs / bounds;
+		float distanceToGoal = Mathf.Abs(m_currentRpm - shiftRpmGoal[m_shift]);		
+		float diff = distanceToGoal / bounds;
 		
 		if (diff <= 1)
 		{
