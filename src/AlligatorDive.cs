@@ -41,7 +41,7 @@ public class AlligatorDive : MonoBehaviour
 				m_dive=true;
 		}
 
-		float diveZPos=0;
+		float targetY=0;
 		if(m_dive)
 		{
 			// Diving cancels an attack that is already playing.
@@ -49,12 +49,12 @@ public class AlligatorDive : MonoBehaviour
 			{
 				OnAttack(false);
 			}
-			diveZPos=divedepth;
+			targetY=divedepth;
 		}
 		
 		// Only y moves, easing toward divedepth or toward 0 by speed*deltaTime of the gap each
 		// frame.
-		m_transform.position=Vector3.Lerp(m_transform.position,new Vector3(m_transform.position.x,diveZPos,m_transform.position.z),speed*Time.deltaTime);
+		m_transform.position=Vector3.Lerp(m_transform.position,new Vector3(m_transform.position.x,targetY,m_transform.position.z),speed*Time.deltaTime);
 	}
 	
 	public void OnAttack(bool value)
