@@ -21,8 +21,8 @@ public class BoatParticles : MonoBehaviour
         // Spray shrinks as diff grows; with maxParticles 40 and diff 0.25, each side gets ceil(30)
         // = 30.
         float particles = maxParticles * (1-diff);
-        particlesLeft.maxParticles = (int)System.Math.Ceiling((double)particles);
-        particlesRight.maxParticles = (int)System.Math.Ceiling((double)particles);
+        particlesLeft.maxParticles = (int)System.Math.Ceiling(particles);
+        particlesRight.maxParticles = (int)System.Math.Ceiling(particles);
 
         // The side follows the sign of diff against lastTurn; if they are equal and the turn is
         // unchanged, both stop.
