@@ -57,14 +57,14 @@ public class TreasureAnimation : MonoBehaviour
 		Transform sharkTransform = transform.FindChild("Shark");								// Modelo del tiburon usado en la animacion.
 		if(sharkTransform != null)
 		{
-			m_shark =(sharkTransform as Transform).gameObject;
+			m_shark =sharkTransform.gameObject;
 		}
 		GameObject uiRoot = GameObject.FindWithTag("UIRoot");
-		m_uiCamera = (uiRoot.transform.FindChild("Camera/CameraPicture") as Transform).gameObject;
+		m_uiCamera = uiRoot.transform.FindChild("Camera/CameraPicture").gameObject;
 		m_uiCamera.SetActive(false);															// Camara UI que contiene las fotos encontradas.
-		m_picture = (uiRoot.transform.FindChild("Camera/Pictures/Picture") as Transform).gameObject;
+		m_picture = uiRoot.transform.FindChild("Camera/Pictures/Picture").gameObject;
 		m_sprite = m_picture.GetComponent<UISprite>();
-		m_spriteName += ((TreasureType)GetComponent<Treasure>().type).ToIndex()+1;
+		m_spriteName += GetComponent<Treasure>().type.ToIndex()+1;
 	}
 
 	public void TreasureFoundAnimation()
