@@ -17,7 +17,7 @@ public static class Interpolate
 
 	public static Function Ease(EaseType type)
 	{
-		return type == EaseType.EaseOutCubic ? (Function)EaseOutCubic : EaseOutCirc;
+		return type == EaseType.EaseOutCubic ? EaseOutCubic : EaseOutCirc;
 	}
 
 	/// <summary>The time still to go, from -1 at the start to 0 at the end.</summary>
