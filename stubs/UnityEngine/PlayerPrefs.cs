@@ -27,7 +27,7 @@ namespace UnityEngine
 					if (parts.Length != 3) continue;
 					string value = Uri.UnescapeDataString(parts[2]);
 					s_prefs[Uri.UnescapeDataString(parts[1])] = parts[0] == "int" ? int.Parse(value, CultureInfo.InvariantCulture)
-						: parts[0] == "float" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+						: parts[0] == "float" ? float.Parse(value, CultureInfo.InvariantCulture) : value;
 				}
 				return s_prefs;
 			}
