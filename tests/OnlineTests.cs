@@ -190,6 +190,7 @@ public class OnlineTests : GameTest
 		Scene(() => Button("LoginLogout").AddComponent<UILoginLogout>());
 		Click("LoginLogout");
 		UnityEngine.Object.Destroy(GameObject.Find("LoginLogout"));
+		Host.Frame();
 		m_server.Release();
 		LegoIDServices services = GameObject.Find("LegoID").GetComponent<LegoIDServices>();
 		Wait(() => services.ready);
@@ -273,8 +274,8 @@ public class OnlineTests : GameTest
 		Assert.Equal("transfertFail", Icon("TransferPopup"));
 		Assert.True(GameObject.Find("Deposit").collider.enabled);
 		m_server.Release();
-		Thread.Sleep(200);
-		Host.RunFrames(5);
+		MethodInfo queueEmpty = typeof(LegoIDServices).GetMethod("IsServicesQueueEmpty", BindingFlags.Instance | BindingFlags.NonPublic);
+		Wait(() => (bool)queueEmpty.Invoke(m_services, null));
 		Assert.Equal(0, Count("POST " + GameServer.SERVICES + "currency.svc/deposit"));
 
 		LEGOIDFacade.Instance.LogIn();
