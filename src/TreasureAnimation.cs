@@ -39,7 +39,7 @@ public class TreasureAnimation : MonoBehaviour
 		// children, and a Treasure on this object. If one is missing, Awake throws.
 		m_submarine = FindObjectOfType(typeof(PhysicSubmarine)) as PhysicSubmarine;
 		m_subAnimator = m_submarine.GetComponentInChildren<Animator>();							// Animation del sub.
-		m_animator = GetComponent<Animator>();													// Animaci贸n de la camara del cofre.
+		m_animator = GetComponent<Animator>();													// Animación de la camara del cofre.
 		particles = GetComponentInChildren<ParticleSystem>();
 		m_camera = Camera.main;
 		m_cameraFollow = m_camera.GetComponent<CameraFollow>();
@@ -85,7 +85,7 @@ public class TreasureAnimation : MonoBehaviour
 		
 		// If the submarine never reports ok, the sequence stops here with the air meter still
 		// frozen.
-		while(m_submarine.State != SubmarineState.ok)											// Espera a que llegue a la posicion deseada antes de ejecutar la animaci贸n.
+		while(m_submarine.State != SubmarineState.ok)											// Espera a que llegue a la posicion deseada antes de ejecutar la animación.
 		{
 			yield return 0;
 		}
@@ -95,8 +95,8 @@ public class TreasureAnimation : MonoBehaviour
 		m_cameraFollow.enabled = false;															// De-Active el follow de la camara.
 		// from and fromForward are captured after the sub has arrived, and they are the pose the
 		// camera returns to.
-		Vector3 from = m_camera.transform.position;												// Cacheo la posici贸n de la camara.
-		Vector3 to = transform.FindChild("Camera001").position;									// Capturo la posicion y orientaci贸n del Cofre.
+		Vector3 from = m_camera.transform.position;												// Cacheo la posición de la camara.
+		Vector3 to = transform.FindChild("Camera001").position;									// Capturo la posicion y orientación del Cofre.
 		Vector3 fromForward = m_cameraFollow.transform.forward;
 		Vector3 toForward = transform.FindChild("Camera001").forward;
 		rotation = m_camera.transform.rotation;
@@ -119,7 +119,7 @@ public class TreasureAnimation : MonoBehaviour
 			m_shark.SetActive(true);															// Activa el Modelo del tiburon durante la animacion.
 		}
 		//---------------------------------- FIN CAMBIO DE LA CAMARA ----------------------------------
-		m_animator.SetBool("OpenTreasure", true);												// Activa la animaci贸n del cofre.
+		m_animator.SetBool("OpenTreasure", true);												// Activa la animación del cofre.
 		
 		if(m_subAnimator)
 		{
