@@ -58,7 +58,6 @@ public class Serializer
         }
 
         byte[] uncompressed = CLZF2.Decompress(compressedBytes);
-        string text = UTF8Encoding.UTF8.GetString(uncompressed);
-        return text;
+        return UTF8Encoding.UTF8.GetString(uncompressed);
     }
 }
